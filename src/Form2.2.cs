@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Threading;
 using System.Xml.Linq;
+using ParameterTool.Kommunikation;
 
 namespace ParameterTool
 {
@@ -320,7 +321,57 @@ namespace ParameterTool
             Close();
         }
 
-        private void Form2_Load(object sender, EventArgs e) { }
+        /// <summary>
+        /// Over TCP the link replaces the serial one that the constructor set up. A failed connect
+        /// shows its message and closes this still hidden form.
+        /// </summary>
+        public bool ConnectTcp(string ip, string port, string slave)
+        {
+            try
+            {
+                this.client = new TcpComm(ip, int.Parse(port));
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Verbindungsfehler");
+                this.EnableForm1Buttons();
+                this.Dispose();
+                return false;
+            }
+            this.load_data = new Load(ref this.client, slave, ref this.serial_number, this.dts_views, ref this.states_dict, ref comboBox_dict, ref this.is_MR08);
+            this.set_data = new Set(ref this.db, ref this.client, slave, this._form1, this, this.DPKT, this.set_DPKT_dict, this.HKnames_changes_dict, ref this.is_MR08);
+            return true;
+        }
+
+        /// <summary>
+        /// Online start: the Q telegram decides the controller type, then the values, the circuit
+        /// names and the views are read and bound. A failed step shows the status and closes the
+        /// form.
+        /// </summary>
+        public bool LoadOnline()
+        {
+            bool tcp = this._form1.comm == Comm.TCP;
+            if ((tcp ? this.load_data.LoadVersionTCP() : this.load_data.LoadVersion())
+                && (tcp ? this.load_data.GetFromServer(this.DPKT) : this.load_data.GetFromBus(this.DPKT))
+                && (tcp ? this.load_data.LoadHKnamesTCP(this.HK_names, this.DPKT) : this.load_data.LoadHKnames(this.HK_names, this.DPKT)))
+            {
+                this.load_data.GetViews(ref this.doc_schema, ref this.doc_status, this.DPKT);
+                this.BindData();
+                foreach (Control control in new Control[] { label_Seriennummer, label_Version_Software, label_Release, label_Seriennummer_desc, label_Version_Software_desc, label_Release_desc, checkBox_monitor })
+                    control.Visible = true;
+                this.EnableSendButtons();
+                return true;
+            }
+            MessageBox.Show(this.load_data._status, "Fehler bei der Datenabfrage");
+            this.EnableForm1Buttons();
+            this.Dispose();
+            return false;
+        }
+
+        private void Form2_Load(object sender, EventArgs e)
+        {
+            drawDashboard();
+        }
 
         private void Form2_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -498,7 +549,7 @@ namespace ParameterTool
             // The bus or server read must succeed, and so must the names read, before anything is
             // redrawn. On any failure the grids keep their old contents and the load status is
             // shown.
-            if ((_form1.comm == Comm.Serial && (this.load_data.GetFromBus(this.DPKT) && this.load_data.LoadHKnames(this.HK_names, this.DPKT))) || (_form1.comm == Comm.TCP && this.load_data.GetFromServer(this.DPKT) && this.load_data.LoadHKnamesTCP(this.HK_names, this.DPKT)))
+            if ((_form1.comm == Comm.SerialPort && (this.load_data.GetFromBus(this.DPKT) && this.load_data.LoadHKnames(this.HK_names, this.DPKT))) || (_form1.comm == Comm.TCP && this.load_data.GetFromServer(this.DPKT) && this.load_data.LoadHKnamesTCP(this.HK_names, this.DPKT)))
             {
                 foreach (TabPage tp in TabControl.TabPages)
                 {
@@ -621,7 +672,7 @@ namespace ParameterTool
         private void btn_Uhrzeit_Click(object sender, EventArgs e)
         {
             // The clock goes over the same link (serial or TCP) that Form1 selected.
-            if (_form1.comm == Comm.Serial)
+            if (_form1.comm == Comm.SerialPort)
                 this.set_data.SetDatetime();
             else
                 this.set_data.SetDatetimeTcp();
@@ -637,7 +688,7 @@ namespace ParameterTool
                 DialogResult result1 = MessageBox.Show("Wollen Sie die Einstellungen auf der Multimedia Card speichern?", "Einstellungen auf MMC speichern", MessageBoxButtons.YesNo);
                 if (result1 == System.Windows.Forms.DialogResult.Yes)
                 {
-                    if (_form1.comm == Comm.Serial)
+                    if (_form1.comm == Comm.SerialPort)
                     {
                         // The save command is writing 1 to DP 65. Over serial it is sent only if
                         // the port opens, and the port is closed in either case.
@@ -662,7 +713,7 @@ namespace ParameterTool
                 DialogResult result1 = MessageBox.Show("Wollen Sie die Einstellungen der Multimedia Card laden?", "Einstellungen von MMC laden", MessageBoxButtons.YesNo);
                 if (result1 == System.Windows.Forms.DialogResult.Yes)
                 {
-                    if (_form1.comm == Comm.Serial)
+                    if (_form1.comm == Comm.SerialPort)
                     {
                         if (this.db.Open(_form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()), 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One))
                             this.set_data.WriteToSPS(62, 1.ToString());

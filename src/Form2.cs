@@ -133,6 +133,8 @@ namespace ParameterTool
             // Load receives is_MR08 by ref before the controller type is known. The MR_08 branch
             // below sets is_MR08.Value, so Load sees that result through the same object.
             load_data = new Load(ref db, com_port, baud_rate, slave_id, ref serial_number, dts_views, ref states_dict, ref comboBox_dict, ref is_MR08);
+            set_data = new Set(ref db, ref client, slave_id, _form1, this, DPKT, set_DPKT_dict, HKnames_changes_dict, ref is_MR08);
+            monitor = new Monitor(ref DPKT, this, _form1);
 
             StartPosition = FormStartPosition.Manual;
             Location = new Point(-7, 0);
@@ -819,9 +821,9 @@ namespace ParameterTool
         /// then the circuit names. For TCP, they come from the server. The &amp;&amp; stops at the
         /// first failure, and the message then shows load_data._status.
         /// </summary>
-        private void ReloadData()
+        internal void ReloadData()
         {
-            if ((_form1.comm == Comm.USB && load_data.GetFromBus(DPKT) && load_data.LoadHKnames(HK_names, DPKT)) ||
+            if ((_form1.comm == Comm.SerialPort && load_data.GetFromBus(DPKT) && load_data.LoadHKnames(HK_names, DPKT)) ||
                     (_form1.comm == Comm.TCP && load_data.GetFromServer(DPKT) && load_data.LoadHKnamesTCP(HK_names, DPKT)))
             {
 

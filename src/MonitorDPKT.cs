@@ -15,15 +15,15 @@ namespace ParameterTool
         // Lookup-dictionary for all user interactions
         // Key: DPKT
         // Value: status
-        static Dictionary<int, string> set_DPKT_dict = new Dictionary<int, string>();
-        static Dictionary<int, string> HKnames_changes_dict = new Dictionary<int, string>();
+        Dictionary<int, string> set_DPKT_dict = new Dictionary<int, string>();
+        Dictionary<int, string> HKnames_changes_dict = new Dictionary<int, string>();
         // Holds data from CAS_Parameters.xlsx (only once after program start), Value is distinct
-        public static System.Data.DataTable DPKT = new DataTable();
+        public System.Data.DataTable DPKT = new DataTable();
         // List to hold the House Keeping names
-        static List<HKname> HK_names = new List<HKname>();
+        List<HKname> HK_names = new List<HKname>();
         // Holds data locally in the View Manager, Value is non-distinct
-        static DataSet dts_views = new DataSet("Views");
-        static string txtbox_enter = "";
+        DataSet dts_views = new DataSet("Views");
+        string txtbox_enter = "";
         static string txtbox_leave = "";
     }
     public class HKname
@@ -79,7 +79,7 @@ namespace ParameterTool
                 // Fetch set parameters from the bus or the server depending on the selected communication mode
                 // If status returns true, call the Notify method from the Subject class
                 // Notify iterates through the subject_ container object containing observer classes and calls Update
-                if ((form1_.comm == Comm.BUS && loadObj.GetFromBus(this.dataTable_)) || (form1_.comm == Comm.TCP && loadObj.GetFromServer(this.dataTable_)))
+                if ((form1_.comm == Comm.SerialPort && loadObj.GetFromBus(this.dataTable_)) || (form1_.comm == Comm.TCP && loadObj.GetFromServer(this.dataTable_)))
                         subject_.Notify(this.dataTable_);
 
                 System.Threading.Thread.Sleep(5000);

@@ -319,7 +319,7 @@ namespace ParameterTool
                     Table93.WriteSelectedRows(0, -1, content_begin, content_y, canvas);
                     content_nach_Tabelle = content_y - Table93.TotalHeight;
 
-                    PdfPTable Table95 = CreateTimetable("Zeiten 4", 438);
+                    PdfPTable Table95 = CreateTimetable("Zeiten 4", 432);
                     Table95.WriteSelectedRows(0, -1, content_begin, content_nach_Tabelle, canvas);
                     content_nach_Tabelle -= Table95.TotalHeight;
 
@@ -360,7 +360,7 @@ namespace ParameterTool
                     Table122.WriteSelectedRows(0, -1, content_begin, content_y, canvas);
                     content_nach_Tabelle = content_y - Table122.TotalHeight;
 
-                    PdfPTable Table124 = CreateTimetable("Zeiten 6", 517);
+                    PdfPTable Table124 = CreateTimetable("Zeiten 6", 516);
                     Table124.WriteSelectedRows(0, -1, content_begin, content_nach_Tabelle, canvas);
                     content_nach_Tabelle -= Table124.TotalHeight;
 
@@ -375,7 +375,7 @@ namespace ParameterTool
                     Table137.WriteSelectedRows(0, -1, content_x, content_y, canvas);
                     content_nach_Tabelle = content_y - Table137.TotalHeight;
 
-                    PdfPTable Table139 = CreateTimetable("Zeiten 7", 474);
+                    PdfPTable Table139 = CreateTimetable("Zeiten 7", 558);
                     Table139.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
                     content_nach_Tabelle -= Table139.TotalHeight;
 

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.IO.Ports;
 using System.Linq;
@@ -1027,6 +1029,215 @@ namespace ParameterTool
                 _status = "Bus-Status: " + _db.busStatus + "\nFehlermeldung: " + e.Message;
                 return false;
             }
+        }
+    }
+
+    //Class für alle Hilfsmethoden für das Setzen von Werten, Uhrzeit, MMC-Befehlen und Firmware
+    public class Set
+    {
+        TcpComm _client;
+        DataBus _db;
+        private Form1 _form1;
+        private Form2 _form2;
+        private string _slave_id;
+        private DataTable _DPKT;
+        private Dictionary<int, string> _set_DPKT_dict;
+        private Dictionary<int, string> _HKnames_changes_dict;
+        private BoolWrapper _is_MR08;
+        private BackgroundWorker _bgw;
+        public string _status;
+
+        /// <summary>
+        /// Like Load, it keeps the caller's objects: the pending edits, DPKT and the controller
+        /// type are read when a method runs. The link is Form1's choice: serial over db, TCP over
+        /// client.
+        /// </summary>
+        public Set(ref DataBus db, ref TcpComm client, string slave_id, Form1 form1, Form2 form2, DataTable DPKT,
+            Dictionary<int, string> set_DPKT_dict, Dictionary<int, string> HKnames_changes_dict, ref BoolWrapper is_MR08)
+        {
+            _db = db;
+            _client = client;
+            _slave_id = slave_id;
+            _form1 = form1;
+            _form2 = form2;
+            _DPKT = DPKT;
+            _set_DPKT_dict = set_DPKT_dict;
+            _HKnames_changes_dict = HKnames_changes_dict;
+            _is_MR08 = is_MR08;
+        }
+
+        private bool Serial { get { return _form1.comm == Comm.SerialPort; } }
+        private ushort Address { get { return Convert.ToUInt16(_slave_id); } }
+        private string LinkStatus { get { return Serial ? _db.busStatus : _client.conn_status; } }
+
+        private bool OpenPort()
+        {
+            return _db.Open(_form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()), 8, Parity.None, StopBits.One);
+        }
+
+        //Wandelt den angezeigten Text zurück in das 16-Bit-Wort des Reglers
+        public bool TextToValue(int id, string text, out short value)
+        {
+            value = 0;
+            string format = _DPKT.Rows[id - 1]["Format"].ToString();
+            double number;
+            if (format == "%02d:%02d")
+                text = text.Replace(":", "");
+            if (!double.TryParse(text.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out number))
+                return false;
+            if (format == "%04.0f")
+                number -= 2000;
+            number = Math.Round(number / double.Parse(_DPKT.Rows[id - 1]["Mul"].ToString(), CultureInfo.InvariantCulture));
+            if (number < short.MinValue || number > short.MaxValue)
+                return false;
+            value = (short)number;
+            return true;
+        }
+
+        private bool SendValue(int id, short value)
+        {
+            if (Serial)
+                return _db.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
+            return _client.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value);
+        }
+
+        /// <summary>
+        /// Sends the pending values, then the pending circuit names. Offline there is no
+        /// controller: the edits stay pending for XML save.
+        /// </summary>
+        public void SetValues(bool is_MMC)
+        {
+            if (_form1.offline_mode)
+            {
+                _status = "Offline-Modus: Die Änderungen werden beim Speichern der XML-Datei übernommen.";
+                MessageBox.Show(_status, "Datenpunkte setzen");
+                return;
+            }
+            List<string> errors = new List<string>();
+            int count = 0;
+            using (Progress_Form progress = new Progress_Form())
+            {
+                progress.setProgressBarMaximum(_set_DPKT_dict.Count + _HKnames_changes_dict.Count);
+                progress.Show();
+                if (Serial && !OpenPort())
+                {
+                    errors.Add(_db.busStatus);
+                }
+                else
+                {
+                    foreach (KeyValuePair<int, string> kvp in _set_DPKT_dict.ToList())
+                    {
+                        short value;
+                        if (!TextToValue(kvp.Key, kvp.Value, out value))
+                        {
+                            errors.Add("DP " + kvp.Key + ": ungültiger Wert \"" + kvp.Value + "\"");
+                            _set_DPKT_dict.Remove(kvp.Key);
+                        }
+                        else if (SendValue(kvp.Key, value))
+                            _set_DPKT_dict.Remove(kvp.Key);
+                        else
+                            errors.Add("DP " + kvp.Key + ": " + LinkStatus);
+                        progress.UpdateProgressBar(++count);
+                    }
+                    foreach (KeyValuePair<int, string> kvp in _HKnames_changes_dict.ToList())
+                    {
+                        if (Serial ? _db.SetHKnames(kvp.Value, kvp.Key, Address) : _client.SetHKnames(kvp.Value, kvp.Key, Address))
+                            _HKnames_changes_dict.Remove(kvp.Key);
+                        else
+                            errors.Add("Heizkreis " + kvp.Key + ": " + LinkStatus);
+                        progress.UpdateProgressBar(++count);
+                    }
+                    if (Serial)
+                        _db.Close();
+                }
+            }
+            _status = errors.Count == 0 ? "Alle Werte wurden geschrieben." : "Fehler beim Schreiben:\n" + string.Join("\n", errors);
+            MessageBox.Show(_status, is_MMC ? "XML-Konfiguration laden" : "Datenpunkte setzen");
+            _form2.ReloadData();
+        }
+
+        public void SetDatetime()
+        {
+            if (OpenPort())
+                _db.SetUhr(Address);
+            _status = _db.busStatus;
+            _db.Close();
+        }
+
+        public void SetDatetimeTcp()
+        {
+            _client.SetUhr(Address);
+            _status = _client.conn_status;
+        }
+
+        //Schreibt einen Wert auf einen DP, z.B. 1 auf DP 65 (auf MMC speichern); der Aufrufer öffnet und schließt den Port
+        public void WriteToSPS(int id, string value)
+        {
+            _db.SendPar(Address, (ushort)(id - 1), short.Parse(value), _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
+            _status = _db.busStatus;
+            MessageBox.Show(_status, "Multimedia Card");
+        }
+
+        public void WriteToSPS_TCP(int id, string value)
+        {
+            _client.SendPar(Address, (ushort)(id - 1), short.Parse(value), _is_MR08.Value);
+            _status = _client.conn_status;
+            MessageBox.Show(_status, "Multimedia Card");
+        }
+
+        /// <summary>
+        /// Runs the upload on a BackgroundWorker; the bar steps once per 512-byte block.
+        /// </summary>
+        public void UploadFW(ref byte[] file)
+        {
+            byte[] data = file;
+            _form2.progressBar_upload.Maximum = data.Length / 512;
+            _form2.progressBar_upload.Value = 0;
+            _form2.progressBar_upload.Step = 1;
+            _form2.lbl_total.Text = (data.Length / 512).ToString();
+            _form2.lbl_von.Visible = true;
+            _form2.DisableSendButtonsForFW();
+
+            _bgw = new BackgroundWorker();
+            _bgw.WorkerSupportsCancellation = true;
+            _bgw.DoWork += (sender, args) =>
+            {
+                BackgroundWorker bgw = (BackgroundWorker)sender;
+                if (Serial)
+                {
+                    args.Result = OpenPort() && _db.Upload(Address, data, (uint)data.Length, ref _form2, _is_MR08.Value, ref bgw, ref args);
+                    _status = _db.busStatus;
+                    _db.Close();
+                }
+                else
+                {
+                    args.Result = _client.Upload(Address, data, (uint)data.Length, ref _form2, _is_MR08.Value, _DPKT, ref bgw, ref args);
+                    _status = _client.conn_status;
+                }
+            };
+            _bgw.RunWorkerCompleted += (sender, args) =>
+            {
+                _form2.EnableSendButtonsForFW();
+                if (args.Error != null)
+                    MessageBox.Show("Fehler beim Upload: " + args.Error.Message, "Firmware Upload");
+                else if (args.Cancelled)
+                    MessageBox.Show("Der Upload wurde abgebrochen.", "Firmware Upload");
+                else if ((bool)args.Result)
+                {
+                    Progress_Form progress = new Progress_Form("Firmware Upload");
+                    progress.Show();
+                    progress.DisplayFWUploadHappening();
+                }
+                else
+                    MessageBox.Show(_status, "Firmware Upload");
+            };
+            _bgw.RunWorkerAsync();
+        }
+
+        public void CancleUpload()
+        {
+            if (_bgw != null && _bgw.IsBusy)
+                _bgw.CancelAsync();
         }
     }
 

@@ -56,7 +56,7 @@ namespace ParameterTool.Auto_Updater
 
         public static byte[] Get(string url)
         {
-            var f = new Fetch();
+            var f = new FetchStream();
             f.Load(url);
             return f.ResponseData;
         }
