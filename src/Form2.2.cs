@@ -357,7 +357,7 @@ namespace ParameterTool
             {
                 this.load_data.GetViews(ref this.doc_schema, ref this.doc_status, this.DPKT);
                 this.BindData();
-                foreach (Control control in new Control[] { label_Seriennummer, label_Version_Software, label_Release, label_Seriennummer_desc, label_Version_Software_desc, label_Release_desc, checkBox_monitor })
+                foreach (Control control in new Control[] { label_Seriennummer, label_Version_Software, label_Release, label_Seriennummer_desc, label_Version_Software_desc, label_Release_desc, checkBox_monitor, panelWZ })
                     control.Visible = true;
                 this.EnableSendButtons();
                 return true;
