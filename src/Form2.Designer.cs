@@ -342,9 +342,10 @@ namespace ParameterTool
         }
 
         /// <summary>
-        /// Grid of one view table, with its caption label above it when a caption is given.
+        /// Grid of one view table, with its caption label above it when a caption is given. Its
+        /// minimum size shows the header and all rows of the view.
         /// </summary>
-        private DataGridView NewGrid(TabPage page, string table, string label, string caption, int x, int y)
+        private DataGridView NewGrid(TabPage page, string table, string label, string caption, int x, int y, int rows)
         {
             if (caption != null)
             {
@@ -354,7 +355,8 @@ namespace ParameterTool
             DataGridView grid = new DataGridView()
             {
                 Name = "dgv_" + table, Location = new Point(x, y), Size = new Size(380, 100),
-                AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, BackgroundColor = Color.White
+                AllowUserToAddRows = false, AllowUserToDeleteRows = false, RowHeadersVisible = false, BackgroundColor = Color.White,
+                MinimumSize = new Size(380, 25 * rows + 26)
             };
             page.Controls.Add(grid);
             return grid;
@@ -489,73 +491,73 @@ namespace ParameterTool
             this.btn_back_Parameterblatt = NewButton(this.panel_Parameterblatt, "btn_back_Parameterblatt", "Zurück", 74, 5, 65, 40, null);
             this.panel_Upload = NewPanel(this.Upload, "panel_Upload", 0, 0, 1280, 50);
             this.btn_back_Upload = NewButton(this.panel_Upload, "btn_back_Upload", "Zurück", 5, 5, 65, 40, null);
-            this.dgv_Übergabestation = NewGrid(this.Station, "Übergabestation", "label_Übergabestation", "Übergabestation", 10, 60);
-            this.dgv_Temperaturoffsets = NewGrid(this.Station, "Temperaturoffsets", "label_Temperaturoffsets", "Temperaturoffsets", 430, 60);
-            this.dgv_Generaleinstellungen = NewGrid(this.Station, "Generaleinstellungen", "label_Generaleinstellungen", "Generaleinstellungen", 850, 60);
-            this.dgv_Austrocknung = NewGrid(this.Station, "Austrocknung", "label_Austrocknung", "Austrocknung", 430, 248);
-            this.dgv_Systemparameter = NewGrid(this.Station_Konfig, "Systemparameter", "label_Systemparameter", "Systemparameter", 10, 60);
-            this.dgv_Schnellkonfiguration = NewGrid(this.Station_Konfig, "Schnellkonfiguration", "label_Schnellkonfiguration", "Schnellkonfiguration", 430, 60);
-            this.dgv_Ausgangszuordnung = NewGrid(this.Station_Konfig, "Ausgangszuordnung", "label_Ausgangszuordnung", "Ausgangszuordnung", 850, 60);
-            this.dgv_Analogeingangszuordnung = NewGrid(this.Station_Konfig, "Analogeingangszuordnung", "label_Analogeingangszuordnung", "Analogeingangszuordnung", 850, 298);
-            this.dgv_Untertemperaturparameter = NewGrid(this.Station_Konfig, "Untertemperaturparameter", "label_Untertemperaturparameter", "Untertemperatur", 10, 373);
-            this.dgv_MMCLogging = NewGrid(this.Station_Konfig, "MMCLogging", "label_MMCLogging", "MMC-Logging", 430, 373);
-            this.dgv_Störungen = NewGrid(this.Station_Konfig, "Störungen", "label_Störungen", "Störungen", 850, 486);
-            this.dgv_HK0 = NewGrid(this.Heizung_0_3, "HK0", "label_HK0", "Heizkreis B", 10, 60);
-            this.dgv_HK1 = NewGrid(this.Heizung_0_3, "HK1", "label_HK1", "Heizkreis 1", 430, 60);
-            this.dgv_HK2 = NewGrid(this.Heizung_0_3, "HK2", "label_HK2", "Heizkreis 2", 850, 60);
-            this.dgv_HK3 = NewGrid(this.Heizung_0_3, "HK3", "label_HK3", "Heizkreis 3", 10, 298);
-            this.dgv_HK4 = NewGrid(this.Heizung_4_7, "HK4", "label_HK4", "Heizkreis 4", 10, 60);
-            this.dgv_HK5 = NewGrid(this.Heizung_4_7, "HK5", "label_HK5", "Heizkreis 5", 430, 60);
-            this.dgv_HK6 = NewGrid(this.Heizung_4_7, "HK6", "label_HK6", "Heizkreis 6", 850, 60);
-            this.dgv_HK7 = NewGrid(this.Heizung_4_7, "HK7", "label_HK7", "Heizkreis 7", 10, 298);
-            this.dgv_HK0Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK0Konfig", "label_HK0Konfig", "Konfiguration Heizkreis B", 10, 60);
-            this.dgv_PumpenausgangHK0 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK0", "label_PumpenausgangHK0", "Pumpenausgang Heizkreis B", 430, 60);
-            this.dgv_MischerausgangHK0 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK0", "label_MischerausgangHK0", "Mischerausgang Heizkreis B", 850, 60);
-            this.dgv_HK1Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK1Konfig", "label_HK1Konfig", "Konfiguration Heizkreis 1", 430, 148);
-            this.dgv_PumpenausgangHK1 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK1", "label_PumpenausgangHK1", "Pumpenausgang Heizkreis 1", 850, 148);
-            this.dgv_MischerausgangHK1 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK1", "label_MischerausgangHK1", "Mischerausgang Heizkreis 1", 10, 198);
-            this.dgv_HK2Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK2Konfig", "label_HK2Konfig", "Konfiguration Heizkreis 2", 850, 236);
-            this.dgv_PumpenausgangHK2 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK2", "label_PumpenausgangHK2", "Pumpenausgang Heizkreis 2", 10, 286);
-            this.dgv_MischerausgangHK2 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK2", "label_MischerausgangHK2", "Mischerausgang Heizkreis 2", 430, 286);
-            this.dgv_HK3Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK3Konfig", "label_HK3Konfig", "Konfiguration Heizkreis 3", 10, 374);
-            this.dgv_PumpenausgangHK3 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK3", "label_PumpenausgangHK3", "Pumpenausgang Heizkreis 3", 430, 374);
-            this.dgv_MischerausgangHK3 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK3", "label_MischerausgangHK3", "Mischerausgang Heizkreis 3", 850, 374);
-            this.dgv_HK4Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK4Konfig", "label_HK4Konfig", "Konfiguration Heizkreis 4", 10, 60);
-            this.dgv_PumpenausgangHK4 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK4", "label_PumpenausgangHK4", "Pumpenausgang Heizkreis 4", 430, 60);
-            this.dgv_MischerausgangHK4 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK4", "label_MischerausgangHK4", "Mischerausgang Heizkreis 4", 850, 60);
-            this.dgv_HK5Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK5Konfig", "label_HK5Konfig", "Konfiguration Heizkreis 5", 430, 148);
-            this.dgv_PumpenausgangHK5 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK5", "label_PumpenausgangHK5", "Pumpenausgang Heizkreis 5", 850, 148);
-            this.dgv_MischerausgangHK5 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK5", "label_MischerausgangHK5", "Mischerausgang Heizkreis 5", 10, 198);
-            this.dgv_HK6Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK6Konfig", "label_HK6Konfig", "Konfiguration Heizkreis 6", 850, 236);
-            this.dgv_PumpenausgangHK6 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK6", "label_PumpenausgangHK6", "Pumpenausgang Heizkreis 6", 10, 286);
-            this.dgv_MischerausgangHK6 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK6", "label_MischerausgangHK6", "Mischerausgang Heizkreis 6", 430, 286);
-            this.dgv_HK7Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK7Konfig", "label_HK7Konfig", "Konfiguration Heizkreis 7", 10, 374);
-            this.dgv_PumpenausgangHK7 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK7", "label_PumpenausgangHK7", "Pumpenausgang Heizkreis 7", 430, 374);
-            this.dgv_MischerausgangHK7 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK7", "label_MischerausgangHK7", "Mischerausgang Heizkreis 7", 850, 374);
-            this.dgv_RegelparameterBasisC = NewGrid(this.Boiler, "RegelparameterBasisC", "label130", "Regelparameter Warmwasser 1", 10, 60);
+            this.dgv_Übergabestation = NewGrid(this.Station, "Übergabestation", "label_Übergabestation", "Übergabestation", 10, 60, 10);
+            this.dgv_Temperaturoffsets = NewGrid(this.Station, "Temperaturoffsets", "label_Temperaturoffsets", "Temperaturoffsets", 430, 60, 6);
+            this.dgv_Generaleinstellungen = NewGrid(this.Station, "Generaleinstellungen", "label_Generaleinstellungen", "Generaleinstellungen", 850, 60, 8);
+            this.dgv_Austrocknung = NewGrid(this.Station, "Austrocknung", "label_Austrocknung", "Austrocknung", 430, 271, 6);
+            this.dgv_Systemparameter = NewGrid(this.Station_Konfig, "Systemparameter", "label_Systemparameter", "Systemparameter", 10, 60, 11);
+            this.dgv_Schnellkonfiguration = NewGrid(this.Station_Konfig, "Schnellkonfiguration", "label_Schnellkonfiguration", "Schnellkonfiguration", 430, 60, 11);
+            this.dgv_Ausgangszuordnung = NewGrid(this.Station_Konfig, "Ausgangszuordnung", "label_Ausgangszuordnung", "Ausgangszuordnung", 850, 60, 8);
+            this.dgv_Analogeingangszuordnung = NewGrid(this.Station_Konfig, "Analogeingangszuordnung", "label_Analogeingangszuordnung", "Analogeingangszuordnung", 850, 321, 6);
+            this.dgv_Untertemperaturparameter = NewGrid(this.Station_Konfig, "Untertemperaturparameter", "label_Untertemperaturparameter", "Untertemperatur", 10, 396, 4);
+            this.dgv_MMCLogging = NewGrid(this.Station_Konfig, "MMCLogging", "label_MMCLogging", "MMC-Logging", 430, 396, 10);
+            this.dgv_Störungen = NewGrid(this.Station_Konfig, "Störungen", "label_Störungen", "Störungen", 850, 532, 4);
+            this.dgv_HK0 = NewGrid(this.Heizung_0_3, "HK0", "label_HK0", "Heizkreis B", 10, 60, 8);
+            this.dgv_HK1 = NewGrid(this.Heizung_0_3, "HK1", "label_HK1", "Heizkreis 1", 430, 60, 8);
+            this.dgv_HK2 = NewGrid(this.Heizung_0_3, "HK2", "label_HK2", "Heizkreis 2", 850, 60, 8);
+            this.dgv_HK3 = NewGrid(this.Heizung_0_3, "HK3", "label_HK3", "Heizkreis 3", 10, 321, 8);
+            this.dgv_HK4 = NewGrid(this.Heizung_4_7, "HK4", "label_HK4", "Heizkreis 4", 10, 60, 8);
+            this.dgv_HK5 = NewGrid(this.Heizung_4_7, "HK5", "label_HK5", "Heizkreis 5", 430, 60, 8);
+            this.dgv_HK6 = NewGrid(this.Heizung_4_7, "HK6", "label_HK6", "Heizkreis 6", 850, 60, 8);
+            this.dgv_HK7 = NewGrid(this.Heizung_4_7, "HK7", "label_HK7", "Heizkreis 7", 10, 321, 8);
+            this.dgv_HK0Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK0Konfig", "label_HK0Konfig", "Konfiguration Heizkreis B", 10, 60, 4);
+            this.dgv_PumpenausgangHK0 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK0", "label_PumpenausgangHK0", "Pumpenausgang Heizkreis B", 430, 60, 2);
+            this.dgv_MischerausgangHK0 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK0", "label_MischerausgangHK0", "Mischerausgang Heizkreis B", 850, 60, 2);
+            this.dgv_HK1Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK1Konfig", "label_HK1Konfig", "Konfiguration Heizkreis 1", 430, 171, 4);
+            this.dgv_PumpenausgangHK1 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK1", "label_PumpenausgangHK1", "Pumpenausgang Heizkreis 1", 850, 171, 2);
+            this.dgv_MischerausgangHK1 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK1", "label_MischerausgangHK1", "Mischerausgang Heizkreis 1", 10, 221, 2);
+            this.dgv_HK2Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK2Konfig", "label_HK2Konfig", "Konfiguration Heizkreis 2", 850, 282, 4);
+            this.dgv_PumpenausgangHK2 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK2", "label_PumpenausgangHK2", "Pumpenausgang Heizkreis 2", 10, 332, 2);
+            this.dgv_MischerausgangHK2 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK2", "label_MischerausgangHK2", "Mischerausgang Heizkreis 2", 430, 332, 2);
+            this.dgv_HK3Konfig = NewGrid(this.Heizung_Konfig_0_3, "HK3Konfig", "label_HK3Konfig", "Konfiguration Heizkreis 3", 10, 443, 4);
+            this.dgv_PumpenausgangHK3 = NewGrid(this.Heizung_Konfig_0_3, "PumpenausgangHK3", "label_PumpenausgangHK3", "Pumpenausgang Heizkreis 3", 430, 443, 2);
+            this.dgv_MischerausgangHK3 = NewGrid(this.Heizung_Konfig_0_3, "MischerausgangHK3", "label_MischerausgangHK3", "Mischerausgang Heizkreis 3", 850, 443, 2);
+            this.dgv_HK4Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK4Konfig", "label_HK4Konfig", "Konfiguration Heizkreis 4", 10, 60, 4);
+            this.dgv_PumpenausgangHK4 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK4", "label_PumpenausgangHK4", "Pumpenausgang Heizkreis 4", 430, 60, 2);
+            this.dgv_MischerausgangHK4 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK4", "label_MischerausgangHK4", "Mischerausgang Heizkreis 4", 850, 60, 2);
+            this.dgv_HK5Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK5Konfig", "label_HK5Konfig", "Konfiguration Heizkreis 5", 430, 171, 4);
+            this.dgv_PumpenausgangHK5 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK5", "label_PumpenausgangHK5", "Pumpenausgang Heizkreis 5", 850, 171, 2);
+            this.dgv_MischerausgangHK5 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK5", "label_MischerausgangHK5", "Mischerausgang Heizkreis 5", 10, 221, 2);
+            this.dgv_HK6Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK6Konfig", "label_HK6Konfig", "Konfiguration Heizkreis 6", 850, 282, 4);
+            this.dgv_PumpenausgangHK6 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK6", "label_PumpenausgangHK6", "Pumpenausgang Heizkreis 6", 10, 332, 2);
+            this.dgv_MischerausgangHK6 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK6", "label_MischerausgangHK6", "Mischerausgang Heizkreis 6", 430, 332, 2);
+            this.dgv_HK7Konfig = NewGrid(this.Heizung_Konfig_4_7, "HK7Konfig", "label_HK7Konfig", "Konfiguration Heizkreis 7", 10, 443, 4);
+            this.dgv_PumpenausgangHK7 = NewGrid(this.Heizung_Konfig_4_7, "PumpenausgangHK7", "label_PumpenausgangHK7", "Pumpenausgang Heizkreis 7", 430, 443, 2);
+            this.dgv_MischerausgangHK7 = NewGrid(this.Heizung_Konfig_4_7, "MischerausgangHK7", "label_MischerausgangHK7", "Mischerausgang Heizkreis 7", 850, 443, 2);
+            this.dgv_RegelparameterBasisC = NewGrid(this.Boiler, "RegelparameterBasisC", "label130", "Regelparameter Warmwasser 1", 10, 60, 6);
             this.label130 = (System.Windows.Forms.Label)this.Boiler.Controls["label130"];
-            this.dgv_KonfigurationBasisC = NewGrid(this.Boiler, "KonfigurationBasisC", "label133", "Konfiguration Warmwasser 1", 10, 248);
+            this.dgv_KonfigurationBasisC = NewGrid(this.Boiler, "KonfigurationBasisC", "label133", "Konfiguration Warmwasser 1", 10, 271, 3);
             this.label133 = (System.Windows.Forms.Label)this.Boiler.Controls["label133"];
-            this.dgv_DefinitionPumpenausgangBasisC = NewGrid(this.Boiler, "DefinitionPumpenausgangBasisC", "label132", "Pumpenausgänge Warmwasser 1 / 2", 10, 361);
+            this.dgv_DefinitionPumpenausgangBasisC = NewGrid(this.Boiler, "DefinitionPumpenausgangBasisC", "label132", "Pumpenausgänge Warmwasser 1 / 2", 10, 407, 2);
             this.label132 = (System.Windows.Forms.Label)this.Boiler.Controls["label132"];
-            this.dgv_DefinitionPumpenausgangBasisD = NewGrid(this.Boiler, "DefinitionPumpenausgangBasisD", null, null, 10, 434);
-            this.dgv_RegelparameterBasisD = NewGrid(this.Boiler, "RegelparameterBasisD", "label131", "Regelparameter Warmwasser 2", 430, 60);
+            this.dgv_DefinitionPumpenausgangBasisD = NewGrid(this.Boiler, "DefinitionPumpenausgangBasisD", null, null, 10, 503, 2);
+            this.dgv_RegelparameterBasisD = NewGrid(this.Boiler, "RegelparameterBasisD", "label131", "Regelparameter Warmwasser 2", 430, 60, 6);
             this.label131 = (System.Windows.Forms.Label)this.Boiler.Controls["label131"];
-            this.dgv_KonfigurationBasisD = NewGrid(this.Boiler, "KonfigurationBasisD", "label134", "Konfiguration Warmwasser 2", 430, 248);
+            this.dgv_KonfigurationBasisD = NewGrid(this.Boiler, "KonfigurationBasisD", "label134", "Konfiguration Warmwasser 2", 430, 271, 3);
             this.label134 = (System.Windows.Forms.Label)this.Boiler.Controls["label134"];
-            this.dgv_KonfigurationPuffer = NewGrid(this.Boiler, "KonfigurationPuffer", "label135", "Konfiguration Puffer", 430, 361);
+            this.dgv_KonfigurationPuffer = NewGrid(this.Boiler, "KonfigurationPuffer", "label135", "Konfiguration Puffer", 430, 407, 4);
             this.label135 = (System.Windows.Forms.Label)this.Boiler.Controls["label135"];
-            this.dgv_KonfigurationSolar = NewGrid(this.Boiler, "KonfigurationSolar", "label140", "Konfiguration Solar", 430, 499);
+            this.dgv_KonfigurationSolar = NewGrid(this.Boiler, "KonfigurationSolar", "label140", "Konfiguration Solar", 430, 568, 4);
             this.label140 = (System.Windows.Forms.Label)this.Boiler.Controls["label140"];
-            this.dgv_Frischwassermodul = NewGrid(this.Boiler, "Frischwassermodul", "label136", "Frischwassermodul", 850, 60);
+            this.dgv_Frischwassermodul = NewGrid(this.Boiler, "Frischwassermodul", "label136", "Frischwassermodul", 850, 60, 4);
             this.label136 = (System.Windows.Forms.Label)this.Boiler.Controls["label136"];
-            this.dgv_ExternerKessel = NewGrid(this.Boiler, "ExternerKessel", "label139", "Externer Kessel", 850, 210);
+            this.dgv_ExternerKessel = NewGrid(this.Boiler, "ExternerKessel", "label139", "Externer Kessel", 850, 233, 5);
             this.label139 = (System.Windows.Forms.Label)this.Boiler.Controls["label139"];
-            this.dgv_Zirkulationspumpe = NewGrid(this.Boiler, "Zirkulationspumpe", "label141", "Zirkulationspumpe", 850, 373);
+            this.dgv_Zirkulationspumpe = NewGrid(this.Boiler, "Zirkulationspumpe", "label141", "Zirkulationspumpe", 850, 419, 4);
             this.label141 = (System.Windows.Forms.Label)this.Boiler.Controls["label141"];
-            this.dgv_BoilerZwangsladung = NewGrid(this.Boiler, "BoilerZwangsladung", "label137", "Zwangsladung", 850, 511);
+            this.dgv_BoilerZwangsladung = NewGrid(this.Boiler, "BoilerZwangsladung", "label137", "Zwangsladung", 850, 580, 3);
             this.label137 = (System.Windows.Forms.Label)this.Boiler.Controls["label137"];
-            this.dgv_LademodulZirkulationspumpe = NewGrid(this.Boiler, "LademodulZirkulationspumpe", "label138", "Lademodul Zirkulationspumpe", 850, 624);
+            this.dgv_LademodulZirkulationspumpe = NewGrid(this.Boiler, "LademodulZirkulationspumpe", "label138", "Lademodul Zirkulationspumpe", 850, 716, 3);
             this.label138 = (System.Windows.Forms.Label)this.Boiler.Controls["label138"];
             this.label77 = NewLabel(this.Heizzeiten, "label77", "Heizkreise B - 3", 10, 55, 200);
             this.label118 = NewLabel(this.Heizzeiten, "label118", "Heizkreise 4 - 7", 710, 55, 200);
@@ -581,7 +583,7 @@ namespace ParameterTool
             this.date_221 = NewTextBox(this.Heizzeiten, "date_221", 1525, 192, 50);
             this.label124 = NewLabel(this.Heizzeiten, "label124", "Jahr", 1410, 223, 110);
             this.date_222 = NewTextBox(this.Heizzeiten, "date_222", 1525, 220, 50);
-            this.dgv_Zeiträume = NewGrid(this.Heizzeiten, "Zeiträume", "label_Zeiträume", "Zeiträume", 10, 500);
+            this.dgv_Zeiträume = NewGrid(this.Heizzeiten, "Zeiträume", "label_Zeiträume", "Zeiträume", 10, 500, 9);
             NewLabel(this.Parameterblatt, "label_title_param_bl", "Titel", 10, 73, 90);
             this.txtBox_title_param_bl = NewTextBox(this.Parameterblatt, "txtBox_title_param_bl", 100, 70, 400);
             NewLabel(this.Parameterblatt, "label_kunde_param_bl", "Kunde", 10, 103, 90);
