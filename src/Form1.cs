@@ -59,7 +59,11 @@ namespace ParameterTool
             }
             form2.LoadOfflineConfig();
             if (form2.IsDisposed)
+            {
+                // Closed before it was shown: no FormClosing re-enables the connection controls.
+                form2.EnableForm1Buttons();
                 return;
+            }
             form2.EnableButtonsForOffline();
             WindowState = FormWindowState.Minimized;
             form2.Show();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Ionic.Zip;
 
@@ -15,7 +14,7 @@ namespace ParameterTool.Auto_Updater
     public class Updater
     {
         private Manifest _localConfig;
-        private System.Threading.Timer _timer;
+        private System.Windows.Forms.Timer _timer;
         private bool _updating;
 
         public Updater()
@@ -28,13 +27,22 @@ namespace ParameterTool.Auto_Updater
             return _localConfig.Version == null ? "" : _localConfig.Version.ToString();
         }
 
+        /// <summary>
+        /// Checks now and then every CheckInterval seconds, on the UI thread that calls this.
+        /// </summary>
         public void StartMonitoring()
         {
             Log.Write("Update-Prüfung alle {0} s an {1}", _localConfig.CheckInterval, _localConfig.ParameterToolUri);
-            _timer = new System.Threading.Timer(Check, null, 0, _localConfig.CheckInterval * 1000);
+            Check();
+            if (_localConfig.CheckInterval > 0)
+            {
+                _timer = new System.Windows.Forms.Timer() { Interval = _localConfig.CheckInterval * 1000 };
+                _timer.Tick += (sender, e) => Check();
+                _timer.Start();
+            }
         }
 
-        private void Check(object state)
+        private void Check()
         {
             if (_updating || _localConfig.Version == null || string.IsNullOrEmpty(_localConfig.ParameterToolUri))
                 return;
@@ -77,7 +85,8 @@ namespace ParameterTool.Auto_Updater
                 }
                 remoteConfig.Write(Path.Combine(dir, "update_manifest.xml"));
                 Log.Write("Update {0} entpackt nach {1}", remoteConfig.Version, dir);
-                _timer.Dispose();
+                if (_timer != null)
+                    _timer.Stop();
                 MessageBox.Show("Das Update wurde installiert. Bitte starten Sie das Programm neu.", "Update");
             }
             catch (Exception e)
