@@ -70,7 +70,7 @@ namespace ParameterTool
             this.groupBox_Verbindung.Controls.Add(this.txtSlaveIDTcp);
             this.groupBox_Verbindung.Location = new System.Drawing.Point(12, 12);
             this.groupBox_Verbindung.Name = "groupBox_Verbindung";
-            this.groupBox_Verbindung.Size = new System.Drawing.Size(420, 200);
+            this.groupBox_Verbindung.Size = new System.Drawing.Size(420, 145);
             this.groupBox_Verbindung.Text = "Verbindung zum Regler";
             // 
             // rb_Serial
@@ -150,7 +150,7 @@ namespace ParameterTool
             // 
             // btnConnect
             // 
-            this.btnConnect.Location = new System.Drawing.Point(12, 224);
+            this.btnConnect.Location = new System.Drawing.Point(12, 169);
             this.btnConnect.Name = "btnConnect";
             this.btnConnect.Size = new System.Drawing.Size(205, 34);
             this.btnConnect.Text = "Verbinden";
@@ -158,7 +158,7 @@ namespace ParameterTool
             // 
             // btnSettings
             // 
-            this.btnSettings.Location = new System.Drawing.Point(227, 224);
+            this.btnSettings.Location = new System.Drawing.Point(227, 169);
             this.btnSettings.Name = "btnSettings";
             this.btnSettings.Size = new System.Drawing.Size(205, 34);
             this.btnSettings.Text = "Offline arbeiten";
@@ -166,7 +166,7 @@ namespace ParameterTool
             // 
             // Form1
             // 
-            this.ClientSize = new System.Drawing.Size(444, 270);
+            this.ClientSize = new System.Drawing.Size(444, 215);
             this.Controls.Add(this.groupBox_Verbindung);
             this.Controls.Add(this.btnConnect);
             this.Controls.Add(this.btnSettings);
