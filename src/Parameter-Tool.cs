@@ -1094,11 +1094,23 @@ namespace ParameterTool
             return true;
         }
 
+        // A TCP read that times out (DP 76, the baud rate, gets no reply) counts as a failed write.
         private bool SendValue(int id, short value)
         {
-            if (Serial)
-                return _db.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
-            return _client.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value);
+            try
+            {
+                if (Serial)
+                    return _db.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
+                return _client.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value);
+            }
+            catch (Exception e)
+            {
+                if (Serial)
+                    _db.busStatus = e.Message;
+                else
+                    _client.conn_status = e.Message;
+                return false;
+            }
         }
 
         /// <summary>

@@ -90,16 +90,19 @@ namespace ParameterTool.Tests
         }
 
         [Fact]
-        public void AnInvalidEntryIsReportedAndNotSent()
+        public void AnInvalidEntryIsReportedAndNotSentAndAFailedWriteIsReported()
         {
             using (StandIn controller = new StandIn())
             using (Gui gui = new Gui())
             {
                 Form2 form2 = Gui.Connect(Gui.StartForm1(), controller.Port);
                 Gui.Cell(form2.dgv_Übergabestation, 13).Value = "abc";
+                Gui.Cell(form2.dgv_Systemparameter, 76).Value = "9";
                 Gui.Click(form2.btn_SetValues_Station);
                 Assert.Contains("DP 13: ungültiger Wert \"abc\"", gui.Messages.Last());
-                Assert.DoesNotContain(controller.Log, l => l.StartsWith("SS:"));
+                // The baud rate is taken without a reply, so over TCP its write is reported as failed.
+                Assert.Contains("DP 76: ", gui.Messages.Last());
+                Assert.Equal(new[] { "SS: DP 76 = 9" }, controller.Log.Where(l => l.StartsWith("SS:")));
                 Assert.Equal("22.0", Gui.Value(form2.dgv_Übergabestation, 13));
             }
         }
