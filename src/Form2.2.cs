@@ -339,7 +339,7 @@ namespace ParameterTool
                 return false;
             }
             this.load_data = new Load(ref this.client, slave, ref this.serial_number, this.dts_views, ref this.states_dict, ref comboBox_dict, ref this.is_MR08);
-            this.set_data = new Set(ref this.db, ref this.client, slave, this._form1, this, this.DPKT, this.set_DPKT_dict, this.HKnames_changes_dict, ref this.is_MR08);
+            this.set_data = new Set(ref this.db, ref this.client, this.com_port, this.baud_rate, slave, this._form1, this, this.DPKT, this.set_DPKT_dict, this.HKnames_changes_dict, ref this.is_MR08);
             return true;
         }
 

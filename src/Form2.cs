@@ -133,7 +133,7 @@ namespace ParameterTool
             // Load receives is_MR08 by ref before the controller type is known. The MR_08 branch
             // below sets is_MR08.Value, so Load sees that result through the same object.
             load_data = new Load(ref db, com_port, baud_rate, slave_id, ref serial_number, dts_views, ref states_dict, ref comboBox_dict, ref is_MR08);
-            set_data = new Set(ref db, ref client, slave_id, _form1, this, DPKT, set_DPKT_dict, HKnames_changes_dict, ref is_MR08);
+            set_data = new Set(ref db, ref client, com_port, baud_rate, slave_id, _form1, this, DPKT, set_DPKT_dict, HKnames_changes_dict, ref is_MR08);
             monitor = new Monitor(ref DPKT, this, _form1);
 
             StartPosition = FormStartPosition.Manual;

@@ -1039,6 +1039,8 @@ namespace ParameterTool
         DataBus _db;
         private Form1 _form1;
         private Form2 _form2;
+        private string _com_port;
+        private int _baud_rate;
         private string _slave_id;
         private DataTable _DPKT;
         private Dictionary<int, string> _set_DPKT_dict;
@@ -1052,11 +1054,13 @@ namespace ParameterTool
         /// type are read when a method runs. The link is Form1's choice: serial over db, TCP over
         /// client.
         /// </summary>
-        public Set(ref DataBus db, ref TcpComm client, string slave_id, Form1 form1, Form2 form2, DataTable DPKT,
+        public Set(ref DataBus db, ref TcpComm client, string com_port, int baud_rate, string slave_id, Form1 form1, Form2 form2, DataTable DPKT,
             Dictionary<int, string> set_DPKT_dict, Dictionary<int, string> HKnames_changes_dict, ref BoolWrapper is_MR08)
         {
             _db = db;
             _client = client;
+            _com_port = com_port;
+            _baud_rate = baud_rate;
             _slave_id = slave_id;
             _form1 = form1;
             _form2 = form2;
@@ -1072,7 +1076,7 @@ namespace ParameterTool
 
         private bool OpenPort()
         {
-            return _db.Open(_form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()), 8, Parity.None, StopBits.One);
+            return _db.Open(_com_port, _baud_rate, 8, Parity.None, StopBits.One);
         }
 
         //Wandelt den angezeigten Text zurück in das 16-Bit-Wort des Reglers
@@ -1100,7 +1104,7 @@ namespace ParameterTool
             try
             {
                 if (Serial)
-                    return _db.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
+                    return _db.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value, _com_port, _baud_rate);
                 return _client.SendPar(Address, (ushort)(id - 1), value, _is_MR08.Value);
             }
             catch (Exception e)
@@ -1185,7 +1189,7 @@ namespace ParameterTool
         //Schreibt einen Wert auf einen DP, z.B. 1 auf DP 65 (auf MMC speichern); der Aufrufer öffnet und schließt den Port
         public void WriteToSPS(int id, string value)
         {
-            _db.SendPar(Address, (ushort)(id - 1), short.Parse(value), _is_MR08.Value, _form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()));
+            _db.SendPar(Address, (ushort)(id - 1), short.Parse(value), _is_MR08.Value, _com_port, _baud_rate);
             _status = _db.busStatus;
             MessageBox.Show(_status, "Multimedia Card");
         }

@@ -70,7 +70,7 @@ namespace ParameterTool.Tests
             DataBus db = null;
             TcpComm client = null;
             BoolWrapper mr08 = new BoolWrapper(false);
-            Set set = new Set(ref db, ref client, "1", null, null, dpkt, new Dictionary<int, string>(), new Dictionary<int, string>(), ref mr08);
+            Set set = new Set(ref db, ref client, null, 0, "1", null, null, dpkt, new Dictionary<int, string>(), new Dictionary<int, string>(), ref mr08);
             short value;
             Assert.True(set.TextToValue(265, "07:30", out value) && value == 730);
             Assert.True(set.TextToValue(219, "2026", out value) && value == 26);
