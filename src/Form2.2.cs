@@ -637,6 +637,9 @@ namespace ParameterTool
                 // Column 0 must hold the DP id. The id is used both as the dictionary key and,
                 // minus one, as the row index into DPKT.
                 string value = cell.Value.ToString();
+                // Mono keeps a drop-down's chosen text as the cell value; the choice's key is what is sent.
+                if (cell is DataGridViewComboBoxCell combo && combo.DataSource is BindingSource choices)
+                    value = ((Dictionary<string, string>)choices.DataSource).FirstOrDefault(choice => choice.Value == value).Key ?? value;
 
                 int key = System.Convert.ToInt32(dgv.Rows[rowIndex].Cells[0].Value.ToString());
                 if (value != null)

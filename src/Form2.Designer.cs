@@ -386,7 +386,8 @@ namespace ParameterTool
         private void NewSchedule(int n, int x, int y, int first)
         {
             string[] days = { "Mo", "Di", "Mi", "Do", "Fr", "Sa", "So" };
-            NewTextBox(this.Heizzeiten, "txtHK_" + n + "_heizzeiten", x + 30, y, 200);
+            // The name telegram holds 18 characters.
+            NewTextBox(this.Heizzeiten, "txtHK_" + n + "_heizzeiten", x + 30, y, 200).MaxLength = 18;
             for (int k = 0; k < 3; k++)
                 NewLabel(this.Heizzeiten, "label" + (first + k), (k + 1) + ". Zeit", x + 30 + 90 * k, y + 26, 88);
             for (int d = 0; d < 7; d++)

@@ -16,14 +16,15 @@ namespace ParameterTool
     {
 
         /// <summary>
-        /// Reads the serial settings from Form1 up front, so a port, a baud rate and a slave ID
-        /// must already be selected there. Ids used throughout are 1-based: parameter id n sits in
-        /// DPKT.Rows[n - 1].
+        /// Reads the serial settings from Form1 up front, so a baud rate and a slave ID must already
+        /// be selected there; without a listed port, SerialPort's default name "COM1" is taken and
+        /// a serial start ends in the message that it cannot be opened. Ids used throughout are
+        /// 1-based: parameter id n sits in DPKT.Rows[n - 1].
         /// </summary>
         public Form2(Form1 form1, bool offline)
         {
             _form1 = form1;
-            com_port = _form1.cbPort.SelectedItem.ToString();
+            com_port = _form1.cbPort.SelectedItem?.ToString() ?? "COM1";
             baud_rate = Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString());
             slave_id = _form1.txtSlaveIDSerialPort.Text;
             

@@ -1202,10 +1202,12 @@ namespace ParameterTool
         }
 
         /// <summary>
-        /// Runs the upload on a BackgroundWorker; the bar steps once per 512-byte block.
+        /// Runs the upload on a BackgroundWorker; the bar steps once per 512-byte block. The file is
+        /// padded with zeros to whole blocks first, so the announced length matches the blocks sent.
         /// </summary>
         public void UploadFW(ref byte[] file)
         {
+            Array.Resize(ref file, (file.Length + 511) / 512 * 512);
             byte[] data = file;
             _form2.progressBar_upload.Maximum = data.Length / 512;
             _form2.progressBar_upload.Value = 0;

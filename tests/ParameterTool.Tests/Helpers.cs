@@ -136,12 +136,15 @@ namespace ParameterTool.Tests
         }
 
         /// <summary>
-        /// Types into a text box between the Enter and Leave handlers that the window wires to it.
+        /// Types into a text box key by key (WM_CHAR), as a user does, between the Enter and Leave
+        /// handlers that the window wires to it.
         /// </summary>
         public static void Type(Form2 form2, TextBox box, string text, string enter, string leave)
         {
             Raise(form2, enter, box);
-            box.Text = text;
+            box.SelectAll();
+            foreach (char key in text)
+                typeof(TextBox).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Message.Create(box.Handle, 0x0102, (IntPtr)key, IntPtr.Zero) });
             Raise(form2, leave, box);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -17,7 +18,10 @@ namespace ParameterTool.Tests
             using (StandIn controller = new StandIn())
             using (Gui gui = new Gui())
             {
-                Form2 form2 = Gui.Connect(Gui.StartForm1(), controller.Port);
+                // As on a machine without a serial port.
+                Form1 form1 = Gui.StartForm1();
+                form1.cbPort.Items.Clear();
+                Form2 form2 = Gui.Connect(form1, controller.Port);
                 Assert.Equal("22.0", Gui.Value(form2.dgv_Übergabestation, 12));
                 Assert.IsType<DataGridViewComboBoxCell>(Gui.Cell(form2.dgv_Schnellkonfiguration, 3));
                 Assert.Equal("Wohnung EG", form2.txtHK_0_heizzeiten.Text);
@@ -43,6 +47,12 @@ namespace ParameterTool.Tests
                 Assert.Null(Gui.Connect(form1, port));
                 Assert.Single(gui.Messages);
                 Assert.True(form1.btnConnect.Enabled && form1.IP.Enabled);
+                // A serial start where no port is listed cannot open one.
+                form1.cbPort.Items.Clear();
+                ((RadioButton)typeof(Form1).GetField("rb_Serial", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form1)).Checked = true;
+                Gui.Click(form1.btnConnect);
+                Assert.StartsWith("Error bei Öffnen von Port COM1", gui.Messages.Last());
+                Assert.True(form1.btnConnect.Enabled);
             }
         }
 
@@ -70,22 +80,23 @@ namespace ParameterTool.Tests
             {
                 Form2 form2 = Gui.Connect(Gui.StartForm1(), controller.Port);
                 Gui.Cell(form2.dgv_Übergabestation, 12).Value = "23,5";
-                Gui.Cell(form2.dgv_Generaleinstellungen, 28).Value = "0";
+                // Mono leaves the chosen text in a drop-down cell.
+                Gui.Cell(form2.dgv_Generaleinstellungen, 28).Value = "Nein";
                 Gui.Type(form2, (TextBox)form2.Heizzeiten.Controls["time_265"], "0645", "common_time_Enter", "common_time_Leave");
                 Gui.Type(form2, form2.date_217, "05", "common_textBox_Enter", "common_textBox_Leave");
-                Gui.Type(form2, form2.txtHK_1_heizzeiten, "Keller", "common_textBox_Enter", "common_textBox_Leave");
+                Gui.Type(form2, form2.txtHK_1_heizzeiten, "Wohnung Erdgeschoss", "common_textBox_Enter", "common_textBox_Leave");
                 Gui.Click(form2.btn_SetValues_Station);
                 Assert.Equal("Alle Werte wurden geschrieben.", gui.Messages.Last());
                 Assert.Contains("SS: DP 12 = 235", controller.Log);
                 Assert.Contains("SS: DP 28 = 0", controller.Log);
                 Assert.Contains("SS: DP 265 = 645", controller.Log);
                 Assert.Contains("SS: DP 217 = 5", controller.Log);
-                Assert.Contains("M: Heizkreis 1 heißt \"Keller\"", controller.Log);
+                Assert.Contains("M: Heizkreis 1 heißt \"Wohnung Erdgeschos\"", controller.Log);
                 Assert.Equal("23.5", Gui.Value(form2.dgv_Übergabestation, 12));
                 Assert.Equal("0", Gui.Value(form2.dgv_Generaleinstellungen, 28));
                 Assert.Equal("06:45", form2.Heizzeiten.Controls["time_265"].Text);
                 Assert.Equal("05", form2.date_217.Text);
-                Assert.Equal("Keller", form2.txtHK_1_heizzeiten.Text);
+                Assert.Equal("Wohnung Erdgeschos", form2.txtHK_1_heizzeiten.Text);
             }
         }
 
@@ -205,7 +216,7 @@ namespace ParameterTool.Tests
         public void AFirmwareFileArrivesWholeWithTheProgressBarFull()
         {
             string file = Path.Combine(Path.GetTempPath(), "parametertool_test.bin");
-            File.WriteAllBytes(file, Enumerable.Range(0, 1024).Select(i => (byte)i).ToArray());
+            File.WriteAllBytes(file, Enumerable.Range(0, 1500).Select(i => (byte)i).ToArray());
             using (StandIn controller = new StandIn())
             using (Gui gui = new Gui())
             {
@@ -214,11 +225,11 @@ namespace ParameterTool.Tests
                 Gui.Click(form2.btn_Upload);
                 Assert.False(form2.btn_Reload.Enabled);
                 Gui.WaitFor(() => Application.OpenForms.OfType<Progress_Form>().Any(), 10000);
-                Assert.Equal(2, form2.progressBar_upload.Value);
-                Assert.Equal("2", form2.lbl_total.Text);
+                Assert.Equal(3, form2.progressBar_upload.Value);
+                Assert.Equal("3", form2.lbl_total.Text);
                 Assert.True(form2.btn_Reload.Enabled);
                 Gui.WaitFor(() => controller.Log.Any(l => l.StartsWith("T:")), 10000);
-                Assert.Contains("T: Firmware 1024 von 1024 Bytes empfangen, Prüfsumme FE00", controller.Log);
+                Assert.Contains("T: Firmware 1536 von 1536 Bytes empfangen, Prüfsumme DB9A", controller.Log);
             }
         }
 
