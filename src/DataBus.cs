@@ -452,6 +452,8 @@ namespace ParameterTool
                                             busStatus = "Heizkreisbezeichnung geschrieben";
                                             return true;
                                         }
+                                        busStatus = "Heizkreisbezeichnung nicht korrekt geschrieben";
+                                        return false;
                                     }
                                 }
                             }
@@ -733,9 +735,8 @@ namespace ParameterTool
                     byte[] data_block = new byte[512];
                     sliding_index_destination = 0;
 
-                    // data_size is unsigned and drops by 512 per pass, so file_length must be a
-                    // multiple of 512. Otherwise the subtraction wraps past zero, and Array.Copy
-                    // also needs at least that many bytes in file.
+                    // data_size is unsigned and drops by the block sent per pass; the last block
+                    // holds only the bytes that remain, so file needs file_length bytes.
                     while (data_size > 0)
                     {
                         // On cancellation, args.Cancel is set and the method still returns true.
@@ -747,10 +748,11 @@ namespace ParameterTool
                         }
                         else
                         {
-                            Array.Copy(file, sliding_index_source, data_block, sliding_index_destination, 512);
-                            sp.Write(data_block, 0, data_block.Length);
+                            int block_length = (int)Math.Min(512, data_size);
+                            Array.Copy(file, sliding_index_source, data_block, sliding_index_destination, block_length);
+                            sp.Write(data_block, 0, block_length);
                             sliding_index_source = sliding_index_source + 512;
-                            data_size = data_size - 512;
+                            data_size = data_size - (uint)block_length;
                             // The label shows the count of blocks already sent. Example: after the
                             // third block, sliding_index_source is 1536, so the label shows 3.
                             _form2.lbl_current.Invoke(new Action(() => _form2.lbl_current.Text = (Convert.ToString(sliding_index_source / 512))));

@@ -30,7 +30,7 @@ namespace ParameterTool
 
         /// <summary>
         /// Runs on the port's event thread and appends whatever bytes have arrived to the caller's
-        /// list.
+        /// list. The list is locked, as the caller checks and clears it on its own thread.
         /// </summary>
         private void SerialPortDataReceived(object sender, SerialDataReceivedEventArgs e)
         {
@@ -38,7 +38,8 @@ namespace ParameterTool
             byte[] newData = new byte[bytesToRead];
             _serialPort.Read(newData, 0, bytesToRead);
 
-            _data.AddRange(newData);
+            lock (_data)
+                _data.AddRange(newData);
         }
 
 
@@ -65,19 +66,20 @@ namespace ParameterTool
         {
             int bytesToRead = _serialPort.BytesToRead;
             byte[] newData = new byte[bytesToRead];
-            _data.Clear();
+            lock (_data)
+                _data.Clear();
             _serialPort.Read(newData, 0, bytesToRead);
             _serialPort.DiscardInBuffer();
             _serialPort.DiscardOutBuffer();
         }
 
         /// <summary>
-        /// Fires once, since AutoReset is false. Bytes still pending mean a reply came but never
+        /// Fires once, since AutoReset is false. Bytes collected mean a reply came but never
         /// passed the check.
         /// </summary>
         public void OnTimedEvent(Object source, ElapsedEventArgs e)
         {
-            if (_serialPort.BytesToRead == 0)
+            if (_data.Count == 0)
             {
                 error_status = "Read Timeout. Adresse und Baudrate überprüfen. ";
             }
@@ -95,33 +97,35 @@ namespace ParameterTool
         /// </summary>
         public bool checkResponse()
         {
-            byte[] crc = new byte[2];
-            byte sum = 0;
-
-            int count = _data.Count;
-            if (count >= 4)
+            lock (_data)
             {
-                for (int i = 0; i <= count - 3; i++)
-                {
-                    sum ^= _data[i];
-                }
+                byte[] crc = new byte[2];
+                byte sum = 0;
 
-                crc[0] = sum;
-                byte inv = (byte)~sum;
-                crc[1] = inv;
-                if ((crc[0] == _data[count - 2]) && (crc[1] == _data[count - 1]))
+                int count = _data.Count;
+                if (count >= 4)
                 {
-                    return true;
+                    for (int i = 0; i <= count - 3; i++)
+                    {
+                        sum ^= _data[i];
+                    }
+
+                    crc[0] = sum;
+                    byte inv = (byte)~sum;
+                    crc[1] = inv;
+                    if ((crc[0] == _data[count - 2]) && (crc[1] == _data[count - 1]))
+                    {
+                        return true;
+                    }
+                    else
+                        return false;
                 }
                 else
                     return false;
             }
-            else
-                return false;
         }
         /// <summary>
-        /// Trailing zero bytes are trimmed first, and the trimmed list is handed back to the caller
-        /// through ref. A list that is all zeros ends up empty.
+        /// Checks the reply as it was read: its last byte may be zero, the complement of 0xFF.
         /// </summary>
         public bool checkResponse(ref List<byte> data)
         {
@@ -130,16 +134,6 @@ namespace ParameterTool
                 return false;
             }
             int i;
-            for (i = data.Count - 1; i >= 0; i--)
-            {
-                if (data[i] != 0x00)
-                    break;
-            }
-            data = data.GetRange(0, i + 1);
-            if (i == 0)
-            {
-                return false;
-            }
             byte[] crc = new byte[2];
             byte sum = 0;
 
@@ -208,23 +202,26 @@ namespace ParameterTool
         }
         public bool checkQueryResponse()
         {
-            try
+            lock (_data)
             {
-                if (_data.Count >= 22)
+                try
                 {
-                    if ((_data[19] == 0x0D && _data[20] == 0x0A && _data[21] == 0x0D) || (_data[20] == 0x0D && _data[21] == 0x0A && _data[22] == 0x0D))
+                    if (_data.Count >= 22)
                     {
-                        return true;
+                        if ((_data[19] == 0x0D && _data[20] == 0x0A && _data[21] == 0x0D) || (_data[20] == 0x0D && _data[21] == 0x0A && _data[22] == 0x0D))
+                        {
+                            return true;
+                        }
+                        else
+                            return false;
                     }
                     else
                         return false;
                 }
-                else
+                catch
+                {
                     return false;
-            }
-            catch
-            {
-                return false;
+                }
             }
         }
 

@@ -231,7 +231,7 @@ namespace ParameterTool
         public string Serialnumber(string HI, string LO)
         {
             string serial_number;
-            if (HI == "-1" && HI == "-1")
+            if (HI == "-1" && LO == "-1")
             {
                 serial_number = "nicht gesetzt";
             }

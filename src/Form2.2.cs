@@ -131,7 +131,7 @@ namespace ParameterTool
                     }
 
                 }
-                else
+                else if (n_panel["DISPLAY"] != null)
                 {
                     // display for "Witterung"
                     XmlNodeList nl_display = n_panel["DISPLAY"].ChildNodes;
@@ -606,7 +606,7 @@ namespace ParameterTool
                 if (s.Split('.')[1].Length > 1)
                 {
                     //Only One decimal place
-                    s = s.Remove(s.Length - 1);
+                    s = s.Remove(s.IndexOf('.') + 2);
                     return s;
                 }
                 else

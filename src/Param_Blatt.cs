@@ -116,8 +116,10 @@ namespace ParameterTool
             Font Kunde_Font = FontFactory.GetFont("Arial", 12, iTextSharp.text.Color.BLACK);
             Paragraph Kunde_Paragraph = new Paragraph("Kunde: " + _Kunde, Kunde_Font);
             Paragraph Techniker_Paragraph = new Paragraph("Techniker: " + _Techniker, Kunde_Font);
-            titel.Alignment = Element.ALIGN_CENTER;
-            titel.Leading = 20f;
+            Kunde_Paragraph.Alignment = Element.ALIGN_CENTER;
+            Kunde_Paragraph.Leading = 20f;
+            Techniker_Paragraph.Alignment = Element.ALIGN_CENTER;
+            Techniker_Paragraph.Leading = 20f;
             _param_blatt.Add(Kunde_Paragraph);
             _param_blatt.Add(Techniker_Paragraph);
 
@@ -136,9 +138,10 @@ namespace ParameterTool
             float content_x;
             float content_y = 700;
             float content_offset = 15f;
-            // Each page's absolute tables sit between one BeginText and EndText pair. Every
-            // NewPage below is preceded by EndText and followed by BeginText.
-            canvas.BeginText();
+            // Each page's absolute tables sit between one SaveState and RestoreState pair; a
+            // text object (BeginText) would hold their lines and fills, which it must not. Every
+            // NewPage below is preceded by RestoreState and followed by SaveState.
+            canvas.SaveState();
 
             // Erste Spalte
             PdfPTable table112 = CreateTable("Seriennummer", 796);
@@ -170,7 +173,7 @@ namespace ParameterTool
             PdfPTable table161 = CreateTable("Generaleinstellungen", _tables.Tables["Generaleinstellungen"]);
             table161.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
 
-            canvas.EndText();
+            canvas.RestoreState();
             _param_blatt.NewPage();
 
 
@@ -178,7 +181,7 @@ namespace ParameterTool
             // Later pages have no header, so their tables start higher, at y 800.
             content_y = 800;
 
-            canvas.BeginText();
+            canvas.SaveState();
 
             //Erste Spalte
             PdfPTable table75 = CreateTable("Temperaturoffsets", _tables.Tables["Temperaturoffsets"]);
@@ -193,9 +196,9 @@ namespace ParameterTool
             PdfPTable table163 = CreateTable("Urlaubszeitraum", new int[] { 216, 217, 218, 219, 220, 221 });
             table163.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
 
-            canvas.EndText();
+            canvas.RestoreState();
             _param_blatt.NewPage();
-            canvas.BeginText();
+            canvas.SaveState();
 
 
             //Warmwasser 1
@@ -224,9 +227,9 @@ namespace ParameterTool
             table16.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
 
 
-            canvas.EndText();
+            canvas.RestoreState();
             _param_blatt.NewPage();
-            canvas.BeginText();
+            canvas.SaveState();
 
 
 
@@ -264,9 +267,9 @@ namespace ParameterTool
                 Table53b.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
             }
 
-            canvas.EndText();
+            canvas.RestoreState();
             _param_blatt.NewPage();
-            canvas.BeginText();
+            canvas.SaveState();
 
 
             //Heizkreis 2
@@ -298,20 +301,21 @@ namespace ParameterTool
                 PdfPTable Table79b = CreateTable("Konfiguration Heizkreis 3", _tables.Tables["HK3Konfig"]);
                 Table79b.WriteSelectedRows(0, -1, content_x, content_nach_Tabelle, canvas);
             }
-            canvas.EndText();
+            canvas.RestoreState();
 
-            // Tracks whether the current pair of circuits opened its own page and text block, so
-            // EndText is only called after a matching BeginText.
+            // Tracks whether the current pair of circuits opened its own page and saved state, so
+            // RestoreState is only called after a matching SaveState.
             bool pagebreak = false;
             if (!_is_MR08.Value)
             {
                 // Einsntellungen fuer HK 4                    
                 if (_DPKT.Rows[5]["Werte"].ToString() != "0")
                 {
-                        // Circuits 4 and 5 share one page and circuits 6 and 7 another. Only the
-                        // left-hand circuit of a pair starts the page.
+                        // Circuits 4 and 5 share one page and circuits 6 and 7 another. The
+                        // left-hand circuit of a pair starts the page, or the right-hand one
+                        // when the left-hand one is off.
                         _param_blatt.NewPage();
-                        canvas.BeginText();
+                        canvas.SaveState();
                         pagebreak = true;
 
                         //Table
@@ -330,6 +334,12 @@ namespace ParameterTool
                 // Einsntellungen fuer HK 5                    
                 if (_DPKT.Rows[6]["Werte"].ToString() != "0")
                 {
+                    if (!pagebreak)
+                    {
+                        _param_blatt.NewPage();
+                        canvas.SaveState();
+                        pagebreak = true;
+                    }
                     PdfPTable Table108 = CreateTable("Heizkreis 5 (" + _hk_names[5].Name.Trim() + ")", _tables.Tables["HK5"]);
                     Table108.WriteSelectedRows(0, -1, content_x, content_y, canvas);
                     content_nach_Tabelle = content_y - Table108.TotalHeight;
@@ -343,16 +353,16 @@ namespace ParameterTool
                 }
                 if (pagebreak)
                 {
-                    canvas.EndText();
+                    canvas.RestoreState();
                 }
-                // Reset so the EndText check for circuits 6 and 7 depends only on their own page.
+                // Reset so the RestoreState check for circuits 6 and 7 depends only on their own page.
                 pagebreak = false;
 
                 // Einsntellungen fuer HK 6                    
                 if (_DPKT.Rows[7]["Werte"].ToString() != "0")
                 {
                     _param_blatt.NewPage();
-                    canvas.BeginText();
+                    canvas.SaveState();
                     pagebreak = true;
 
                     //Table
@@ -371,6 +381,12 @@ namespace ParameterTool
                 // Einsntellungen fuer HK 7                    
                 if (_DPKT.Rows[8]["Werte"].ToString() != "0")
                 {
+                    if (!pagebreak)
+                    {
+                        _param_blatt.NewPage();
+                        canvas.SaveState();
+                        pagebreak = true;
+                    }
                     PdfPTable Table137 = CreateTable("Heizkreis 7 (" + _hk_names[7].Name.Trim() + ")", _tables.Tables["HK7"]);
                     Table137.WriteSelectedRows(0, -1, content_x, content_y, canvas);
                     content_nach_Tabelle = content_y - Table137.TotalHeight;
@@ -384,7 +400,7 @@ namespace ParameterTool
                 }
                 if (pagebreak)
                 {
-                    canvas.EndText();
+                    canvas.RestoreState();
                 }
                 pagebreak = false;
 

@@ -537,6 +537,7 @@ namespace ParameterTool
                 else
                 {
                     _status = _db.busStatus;
+                    _db.Close();
                     return false;
                 }
 
@@ -583,6 +584,7 @@ namespace ParameterTool
                 else
                 {
                     _status = _db.busStatus;
+                    _db.Close();
                     return false;
                 }
 
@@ -1026,7 +1028,7 @@ namespace ParameterTool
             }
             catch (Exception e)
             {
-                _status = "Bus-Status: " + _db.busStatus + "\nFehlermeldung: " + e.Message;
+                _status = "Bus-Status: " + _db?.busStatus + "\nFehlermeldung: " + e.Message;
                 return false;
             }
         }

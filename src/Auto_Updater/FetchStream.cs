@@ -63,12 +63,12 @@ namespace ParameterTool.Auto_Updater
 
         public string GetString()
         {
+            // No body was read when the status was not OK or no response arrived.
+            if (this.ResponseData == null)
+                return string.Empty;
             // Uses UTF-8 when the response names no Content-Encoding.
             var encoding =
                 string.IsNullOrEmpty(Response.ContentEncoding) ? Encoding.UTF8 : Encoding.GetEncoding(Response.ContentEncoding);
-            // No body was read when the status was not OK.
-            if (this.ResponseData == null)
-                return string.Empty;
             return encoding.GetString(ResponseData);
         }
     }

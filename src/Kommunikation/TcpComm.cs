@@ -87,7 +87,7 @@ namespace ParameterTool.Kommunikation
 
 
             //Datenstrom wird hier gelesen
-            stream.Read(data, 0, data.Length);
+            Array.Resize(ref data, stream.Read(data, 0, data.Length));
             response.AddRange(data);
 
             //Hier wird die Checksumme überprüft durch die CheckResponse methode.
@@ -146,7 +146,7 @@ namespace ParameterTool.Kommunikation
 
             
             //Datenstrom wird hier gelesen
-            stream.Read(data, 0, data.Length);
+            Array.Resize(ref data, stream.Read(data, 0, data.Length));
             response.AddRange(data);
 
             //Hier wird die Checksumme überprüft durch die CheckResponse methode.
@@ -188,7 +188,7 @@ namespace ParameterTool.Kommunikation
 
             byte[] data = new byte[1208];
             //Datenstrom wird hier gelesen
-            stream.Read(data, 0, data.Length);
+            Array.Resize(ref data, stream.Read(data, 0, data.Length));
             response.AddRange(data);
 
 
@@ -298,7 +298,7 @@ namespace ParameterTool.Kommunikation
             Thread.Sleep(1000);
 
             byte[] data = new byte[1208];
-            this.stream.Read(data, 0, data.Length);
+            Array.Resize(ref data, this.stream.Read(data, 0, data.Length));
             response.AddRange(data);
 
             Boolean check_result = dc.checkResponse(ref response);
@@ -411,7 +411,7 @@ namespace ParameterTool.Kommunikation
             Thread.Sleep(1000);
 
             byte[] data = new byte[1208];
-            this.stream.Read(data, 0, data.Length);
+            Array.Resize(ref data, this.stream.Read(data, 0, data.Length));
             response.AddRange(data);
 
             Boolean check_result = dc.checkResponse(ref response);
@@ -517,11 +517,13 @@ namespace ParameterTool.Kommunikation
                         return true;
                     }
 
-                    Array.Copy(file, sliding_index_source, data, sliding_index_dest, 512);
+                    // Der letzte Block kann kürzer als 512 Bytes sein
+                    int block_length = (int)Math.Min(512, remaining_length);
+                    Array.Copy(file, sliding_index_source, data, sliding_index_dest, block_length);
 
-                    stream.Write(data, 0, data.Length);
+                    stream.Write(data, 0, block_length);
                     sliding_index_source += 512;
-                    remaining_length -= 512;
+                    remaining_length -= (uint)block_length;
 
                     form2.lbl_current.Invoke(new Action(()=>
                     {

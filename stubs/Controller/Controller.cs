@@ -64,17 +64,12 @@ class Controller
         return data;
     }
 
-    // Appends X (XOR of all bytes) and ~X; byte 'spare' is changed when X would be 0xFF.
-    static byte[] WithChecksum(List<byte> telegram, int spare)
+    // Appends X (XOR of all bytes) and ~X.
+    static byte[] WithChecksum(List<byte> telegram)
     {
         byte x = 0;
         foreach (byte b in telegram)
             x ^= b;
-        if (x == 0xFF)
-        {
-            telegram[spare] ^= 1;
-            x ^= 1;
-        }
         telegram.Add(x);
         telegram.Add((byte)~x);
         return telegram.ToArray();
@@ -91,7 +86,7 @@ class Controller
             reply.Add((byte)memory[i]);
             reply.Add((byte)(memory[i] >> 8));
         }
-        return WithChecksum(reply, 4);
+        return WithChecksum(reply);
     }
 
     static byte[] Names()
@@ -102,7 +97,7 @@ class Controller
             reply.AddRange(Encoding.ASCII.GetBytes(name));
             reply.Add(0);
         }
-        return WithChecksum(reply, 4);
+        return WithChecksum(reply);
     }
 
     static void Serve(NetworkStream stream)
@@ -145,7 +140,7 @@ class Controller
                 memory[offset + 1] = (short)(rest[2] + rest[3] * 256);
                 Console.WriteLine("S{0}: DP {1} = {2}", sub, offset + 1, memory[offset + 1]);
                 if (offset != 75)
-                    reply = WithChecksum(new List<byte> { (byte)'s', head[1], head[2], (byte)sub, rest[0], rest[1] }, 4);
+                    reply = WithChecksum(new List<byte> { (byte)'s', head[1], head[2], (byte)sub, rest[0], rest[1] });
             }
             else if (type == 'S' && sub == 'U')
             {

@@ -80,6 +80,8 @@ namespace ParameterTool.Tests
             {
                 Form2 form2 = Gui.Connect(Gui.StartForm1(), controller.Port);
                 Gui.Cell(form2.dgv_Übergabestation, 12).Value = "23,5";
+                // The controller's reply to this write has the checksum FF 00.
+                Gui.Cell(form2.dgv_Zeiträume, 223).Value = "8,5";
                 // Mono leaves the chosen text in a drop-down cell.
                 Gui.Cell(form2.dgv_Generaleinstellungen, 28).Value = "Nein";
                 Gui.Type(form2, (TextBox)form2.Heizzeiten.Controls["time_265"], "0645", "common_time_Enter", "common_time_Leave");
@@ -89,6 +91,7 @@ namespace ParameterTool.Tests
                 Assert.Equal("Alle Werte wurden geschrieben.", gui.Messages.Last());
                 Assert.Contains("SS: DP 12 = 235", controller.Log);
                 Assert.Contains("SS: DP 28 = 0", controller.Log);
+                Assert.Contains("SS: DP 223 = 85", controller.Log);
                 Assert.Contains("SS: DP 265 = 645", controller.Log);
                 Assert.Contains("SS: DP 217 = 5", controller.Log);
                 Assert.Contains("M: Heizkreis 1 heißt \"Wohnung Erdgeschos\"", controller.Log);
@@ -187,6 +190,23 @@ namespace ParameterTool.Tests
                 // The stand-in starts circuit n's schedules at 05:00 + 5 n minutes.
                 for (int n = 1; n < 8; n++)
                     Assert.Contains("(05:" + (5 * n).ToString("00") + ")", text);
+                // Text objects hold text only: the tables' own BT ... ET are not nested in another.
+                int depth = 0;
+                foreach (string line in string.Concat(Pdf.Pages(file)).Split('\n'))
+                    if (line == "BT")
+                        Assert.Equal(1, ++depth);
+                    else if (line == "ET")
+                        depth--;
+                // Circuits 4 and 6 switched off: 5 and 7 still get the pages of their pairs.
+                Gui.Cell(form2.dgv_Schnellkonfiguration, 6).Value = "Nein";
+                Gui.Cell(form2.dgv_Schnellkonfiguration, 8).Value = "Nein";
+                Gui.Click(form2.btn_SetValues_Station);
+                File.Delete(file);
+                Gui.Click(form2.btn_write_param_bl);
+                string[] pages = Pdf.Pages(file);
+                Assert.Equal(7, pages.Length);
+                Assert.Contains("(Heizkreis 5 ", pages[5]);
+                Assert.Contains("(Heizkreis 7 ", pages[6]);
             }
         }
 

@@ -98,13 +98,12 @@ namespace ParameterTool.Tests
         }
 
         [Fact]
-        public void AReplyCountsOnlyWithItsChecksumAndTrailingZerosAreDropped()
+        public void AReplyCountsOnlyWithItsChecksum()
         {
             DataCollector collector = new DataCollector();
-            List<byte> good = new List<byte> { 0x10, 0x22, 0x32, 0xCD, 0, 0 };
+            List<byte> good = new List<byte> { 0x10, 0x22, 0x32, 0xCD };
             List<byte> bad = new List<byte> { 0x10, 0x22, 0x32, 0xCC };
             Assert.True(collector.checkResponse(ref good));
-            Assert.Equal(4, good.Count);
             Assert.False(collector.checkResponse(ref bad));
         }
     }
