@@ -33,7 +33,7 @@ namespace ParameterTool
             GroupBoxRenderer.DrawParentBackground(pe.Graphics, this.ClientRectangle, this);
 
             Rectangle rect = this.ClientRectangle;
-            using (GraphicsPath gp = GetRoundRectagle(this.ClientRectangle, Radius))
+            using (GraphicsPath gp = GetRoundRectangle(this.ClientRectangle, Radius))
             {
 
                 pe.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
@@ -61,7 +61,7 @@ namespace ParameterTool
         /// r is the arc's width and height, not its radius. The -1 keeps the right and bottom arcs
         /// inside the last pixel, e.g. width 100 and r 5 puts the right arcs at x 94.
         /// </summary>
-        GraphicsPath GetRoundRectagle(Rectangle b, int r)
+        GraphicsPath GetRoundRectangle(Rectangle b, int r)
         {
             GraphicsPath p = new GraphicsPath();
             p.AddArc(b.X, b.Y, r, r, 180, 90);

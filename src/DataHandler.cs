@@ -66,20 +66,20 @@ namespace ParameterTool
             // than four digits print as a plain number.
             if (format == "%02d:%02d")
             {
-                char[] data_caharr = ((multiplied_value).ToString("F0", CultureInfo.InvariantCulture)).ToCharArray();
-                switch (data_caharr.Length)
+                char[] digits = ((multiplied_value).ToString("F0", CultureInfo.InvariantCulture)).ToCharArray();
+                switch (digits.Length)
                 {
                     case 1:
-                        handled_data = "00:0" + data_caharr[0];
+                        handled_data = "00:0" + digits[0];
                         break;
                     case 2:
-                        handled_data = "00:" + data_caharr[0] + data_caharr[1];
+                        handled_data = "00:" + digits[0] + digits[1];
                         break;
                     case 3:
-                        handled_data = "0" + data_caharr[0] + ":" + data_caharr[1] + data_caharr[2];
+                        handled_data = "0" + digits[0] + ":" + digits[1] + digits[2];
                         break;
                     case 4:
-                        handled_data = data_caharr[0].ToString() + data_caharr[1] + ":" + data_caharr[2] + data_caharr[3];
+                        handled_data = digits[0].ToString() + digits[1] + ":" + digits[2] + digits[3];
                         break;
                     default:
                         handled_data = multiplied_value.ToString("F0", CultureInfo.InvariantCulture);
@@ -139,7 +139,7 @@ namespace ParameterTool
             response.RemoveRange(0, 6);
             response.RemoveRange(response.Count - 2, 2);
 
-            double multiplied_value = 0.0;
+            double raw_value = 0.0;
             string data_str;
             string interpretation;
             int parameter_index = first - 1;
@@ -149,37 +149,37 @@ namespace ParameterTool
                 if (interpretation == "SHORT")
                 {
                     // The Int16 cast restores the sign, e.g. FE FF gives -2.
-                    multiplied_value = (Int16)(response[i] + response[i + 1] * 256);
+                    raw_value = (Int16)(response[i] + response[i + 1] * 256);
                     i += 2;
                 }
                 else if (interpretation == "BYTE")
                 {
-                    multiplied_value = (byte)(response[i]);
+                    raw_value = (byte)(response[i]);
                     i += 1;
                 }
                 else if (interpretation == "CHAR")
                 {
-                    multiplied_value = (char)(response[i]);
+                    raw_value = (char)(response[i]);
                     i += 1;
                 }
                 else if (interpretation == "LONG")
                 {
                     // This int sum wraps for a top byte of 0x80 or more, which makes LONG signed.
                     // ULONG below casts to uint to stay unsigned.
-                    multiplied_value = response[i] + response[i + 1] * 256 + response[i + 2] * 256 * 256 + response[i + 3] * 256 * 256 * 256;
+                    raw_value = response[i] + response[i + 1] * 256 + response[i + 2] * 256 * 256 + response[i + 3] * 256 * 256 * 256;
                     i += 4;
                 }
                 else if (interpretation == "ULONG")
                 {
-                    multiplied_value = (uint)(response[i] + response[i + 1] * 256 + response[i + 2] * 256 * 256 + response[i + 3] * 256 * 256 * 256);
+                    raw_value = (uint)(response[i] + response[i + 1] * 256 + response[i + 2] * 256 * 256 + response[i + 3] * 256 * 256 * 256);
                     i += 4;
                 }
                 else if (interpretation == "USHORT")
                 {
-                    multiplied_value = (UInt16)(response[i] + response[i + 1] * 256);
+                    raw_value = (UInt16)(response[i] + response[i + 1] * 256);
                     i += 2;
                 }
-                if (CheckHide(multiplied_value, interpretation))
+                if (CheckHide(raw_value, interpretation))
                 {
                     data_str = "";
                 }
@@ -187,7 +187,7 @@ namespace ParameterTool
                 {
                     // "Mul" holds the scale factor as invariant-culture text. Hidden values skip
                     // scaling and formatting.
-                    double scaled_value = Double.Parse((string)DPKT.Rows[parameter_index]["Mul"], CultureInfo.InvariantCulture) * multiplied_value;
+                    double scaled_value = Double.Parse((string)DPKT.Rows[parameter_index]["Mul"], CultureInfo.InvariantCulture) * raw_value;
 
                     data_str = HandleFormat((string)DPKT.Rows[parameter_index]["Format"], scaled_value);
                 }
@@ -209,17 +209,17 @@ namespace ParameterTool
 
             string data = System.Text.Encoding.Default.GetString(response.ToArray());
 
-            int str_start_ind = 0;
+            int name_length = 0;
             for (int i = 0; i < data.Length; i++)
             {
                 if (data[i] == '\0')
                 {
-                    // str_start_ind is the length of the current name, so the name starts that
+                    // name_length is the length of the current name, so the name starts that
                     // many characters before the NUL.
-                    names_list.Add(new HKname(data.Substring(i - str_start_ind, str_start_ind)));
-                    str_start_ind = -1;
+                    names_list.Add(new HKname(data.Substring(i - name_length, name_length)));
+                    name_length = -1;
                 }
-                ++str_start_ind;
+                ++name_length;
             }
             return true;
 

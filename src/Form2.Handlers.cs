@@ -97,7 +97,7 @@ namespace ParameterTool
                     XmlNodeList nl_display = n_panel["DISPLAY"].ChildNodes;
                     string display_val;
                     int x_offset = 2;
-                    int y_offset = 67;
+                    int label_offset = 67;
                     int line_height = 30;
                     Point loc = panel.Controls["lbl_Status_" + panel_key].Location;
                     int x = loc.X + x_offset;
@@ -106,7 +106,7 @@ namespace ParameterTool
                     int y = loc.Y + line_height + 5; //+5 is to align with "Status" DP
                     // Each row uses two consecutive numbers, the textbox first and then the label.
                     // Starting at 33, row one gets 33/34 and row two gets 35/36.
-                    int y_diplay = 33;
+                    int tabindex = 33;
 
                     foreach (XmlNode n_d in nl_display)
                     {
@@ -119,15 +119,15 @@ namespace ParameterTool
                         {
                             // The DISPLAY text is used both as the numeric data point id and as
                             // the tag. It must parse as an int.
-                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, y_diplay, "BLUE");
+                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, tabindex, "BLUE");
                         }
                         else
                         {
-                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, y_diplay, "GREEN");
+                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, tabindex, "GREEN");
                         }
-                        addLabel(panel, tag_display, display_val, (x + y_offset), y, ++y_diplay);
+                        addLabel(panel, tag_display, display_val, (x + label_offset), y, ++tabindex);
                         y = y + line_height;
-                        y_diplay++;
+                        tabindex++;
                     }
 
                 }
@@ -136,11 +136,11 @@ namespace ParameterTool
                     // display for "Witterung"
                     XmlNodeList nl_display = n_panel["DISPLAY"].ChildNodes;
                     string tag_display, display_val;
-                    int x_offset = 67;
+                    int label_offset = 67;
                     int line_height = 30;
                     int x = 16;
                     int y = 45;
-                    int y_diplay = 33;
+                    int tabindex = 33;
 
                     foreach (XmlNode n_d in nl_display)
                     {
@@ -151,15 +151,15 @@ namespace ParameterTool
                         // Data points 731 and 732 get the "WZ1" style, all others "WZ".
                         if (tag_display == "731"  || tag_display == "732")
                         {
-                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, y_diplay, "WZ1");
+                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, tabindex, "WZ1");
                         }
                         else
                         {
-                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, y_diplay, "WZ");
+                            addTextbox(panel, int.Parse(tag_display), tag_display, x, y, tabindex, "WZ");
                         }
-                        addLabel(panel, tag_display, display_val, (x + x_offset), y, ++y_diplay);
+                        addLabel(panel, tag_display, display_val, (x + label_offset), y, ++tabindex);
                         y = y + line_height;
-                        y_diplay++;
+                        tabindex++;
 
                     }
                 }
@@ -378,7 +378,7 @@ namespace ParameterTool
             // A running upload is cancelled only when the Upload tab is the one selected at close
             // time.
             if (this.TabControl.SelectedTab == Upload)
-                this.set_data.CancleUpload();
+                this.set_data.CancelUpload();
             this.EnableForm1Buttons();
             // Errors from closing the client are swallowed so that they cannot stop the form from
             // closing.
@@ -870,7 +870,7 @@ namespace ParameterTool
 
                     if (dp_root.Name == "Datenpunkte")
                     {
-                        string test;
+                        string dp_value;
 
                         //fill info into a list
                         List<KeyValuePair<int, string>> dps = new List<KeyValuePair<int, string>>();
@@ -888,7 +888,7 @@ namespace ParameterTool
                         for (int i = 0; i < dps.Count; i++)
                         {
                             int dp_id = dps[i].Key;
-                            test = dps[i].Value;
+                            dp_value = dps[i].Value;
                             //check if Reglertype is correct
                             if (is_MR08.Value)
                             {
@@ -906,8 +906,8 @@ namespace ParameterTool
                             // Only non-empty values that differ from the controller are queued. A
                             // duplicate ID in the file makes Add throw, and the load stops with
                             // the error message.
-                            if ((this.DPKT.Rows[(dp_id - 1)]["Werte"].ToString() != test) && test != "")
-                                this.set_DPKT_dict.Add(dp_id, test);
+                            if ((this.DPKT.Rows[(dp_id - 1)]["Werte"].ToString() != dp_value) && dp_value != "")
+                                this.set_DPKT_dict.Add(dp_id, dp_value);
 
                         }
                         bool is_MMC = true;
@@ -1060,7 +1060,7 @@ namespace ParameterTool
 
         private void btn_Upload_abbrechen_Click(object sender, EventArgs e)
         {
-            this.set_data.CancleUpload();
+            this.set_data.CancelUpload();
         }
 
         private void btn_Info_Click(object sender, EventArgs e)

@@ -19,7 +19,7 @@ namespace ParameterTool
         Dictionary<int, string> HKnames_changes_dict = new Dictionary<int, string>();
         // Holds data from CAS_Parameters.xlsx (only once after program start), Value is distinct
         public System.Data.DataTable DPKT = new DataTable();
-        // List to hold the House Keeping names
+        // List to hold the heating circuit (Heizkreis) names
         List<HKname> HK_names = new List<HKname>();
         // Holds data locally in the View Manager, Value is non-distinct
         DataSet dts_views = new DataSet("Views");

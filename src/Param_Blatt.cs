@@ -44,13 +44,13 @@ namespace ParameterTool
         /// Keeps references to the caller's data set, parameter table and wrapper objects, so the
         /// sheet shows their values at the moment CreateDocument runs, not at construction.
         /// </summary>
-        public Param_Blatt(ref DataSet tables, ref DataTable DPKT, List<HKname> hk_names, ref StringWrapper serial_number, ref BoolWrapper is_MR8, string titel, string Kunde, string Techniker)
+        public Param_Blatt(ref DataSet tables, ref DataTable DPKT, List<HKname> hk_names, ref StringWrapper serial_number, ref BoolWrapper is_MR08, string titel, string Kunde, string Techniker)
         {
             _tables = tables;
             _DPKT = DPKT;
             _hk_names = hk_names;
             _serial_number = serial_number;
-            _is_MR08 = is_MR8;
+            _is_MR08 = is_MR08;
             _titel = titel;
             _titel = titel;
             _Kunde = Kunde;
@@ -1018,79 +1018,79 @@ namespace ParameterTool
             // takes rows start to start+5, Tuesday the next six, and so on.
             for (int j = 0; j < 7; j++)
             {
-                PdfPCell Monday = new PdfPCell(new Phrase(list[j], Normal_Font_time));
-                Monday.FixedHeight = row_height_time;
-                Monday.HorizontalAlignment = 0;
-                Monday.BackgroundColor = iTextSharp.text.Color.WHITE;
-                Monday.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-                Monday.Border = 15;
-                Monday.PaddingLeft = cell_padding_time;
-                Monday.PaddingBottom = cell_padding_time;
-                Monday.PaddingTop = cell_padding_time;
-                Monday.UseBorderPadding = use_padding_time;
+                PdfPCell Wochentag = new PdfPCell(new Phrase(list[j], Normal_Font_time));
+                Wochentag.FixedHeight = row_height_time;
+                Wochentag.HorizontalAlignment = 0;
+                Wochentag.BackgroundColor = iTextSharp.text.Color.WHITE;
+                Wochentag.BorderColor = new iTextSharp.text.Color(192, 192, 192);
+                Wochentag.Border = 15;
+                Wochentag.PaddingLeft = cell_padding_time;
+                Wochentag.PaddingBottom = cell_padding_time;
+                Wochentag.PaddingTop = cell_padding_time;
+                Wochentag.UseBorderPadding = use_padding_time;
                 // Sunday is the last row and closes the frame.
                 if (j == 6)
                 {
-                    Monday.FixedHeight = row_height_time + 2;
-                    Monday.BorderWidthLeft = 1.5f;
-                    Monday.BorderWidthTop = 0.25f;
-                    Monday.BorderWidthRight = 0.25f;
-                    Monday.BorderWidthBottom = 1.5f;
+                    Wochentag.FixedHeight = row_height_time + 2;
+                    Wochentag.BorderWidthLeft = 1.5f;
+                    Wochentag.BorderWidthTop = 0.25f;
+                    Wochentag.BorderWidthRight = 0.25f;
+                    Wochentag.BorderWidthBottom = 1.5f;
                 } else
                 {
-                    Monday.BorderWidthLeft = 1.5f;
-                    Monday.BorderWidthTop = 0.25f;
-                    Monday.BorderWidthRight = 0.25f;
-                    Monday.BorderWidthBottom = 0.25f;
+                    Wochentag.BorderWidthLeft = 1.5f;
+                    Wochentag.BorderWidthTop = 0.25f;
+                    Wochentag.BorderWidthRight = 0.25f;
+                    Wochentag.BorderWidthBottom = 0.25f;
                 }
-                table.AddCell(Monday);
+                table.AddCell(Wochentag);
 
                 for (int k=0; k<6; k++)
                 {
                     // Reads the raw Werte text with no time formatting.
-                    PdfPCell from = new PdfPCell(new Phrase(_DPKT.Rows[start]["Werte"].ToString(), Normal_Font_time));
-                    from.FixedHeight = row_height_time;
-                    from.HorizontalAlignment = 1;
-                    from.BackgroundColor = iTextSharp.text.Color.WHITE;
-                    from.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-                    from.Border = 15;
-                    from.PaddingLeft = cell_padding_time;
-                    from.PaddingBottom = cell_padding_time;
-                    from.PaddingTop = cell_padding_time;
-                    from.UseBorderPadding = use_padding_time;
+                    PdfPCell Zeit = new PdfPCell(new Phrase(_DPKT.Rows[start]["Werte"].ToString(), Normal_Font_time));
+                    Zeit.FixedHeight = row_height_time;
+                    Zeit.HorizontalAlignment = 1;
+                    Zeit.BackgroundColor = iTextSharp.text.Color.WHITE;
+                    Zeit.BorderColor = new iTextSharp.text.Color(192, 192, 192);
+                    Zeit.Border = 15;
+                    Zeit.PaddingLeft = cell_padding_time;
+                    Zeit.PaddingBottom = cell_padding_time;
+                    Zeit.PaddingTop = cell_padding_time;
+                    Zeit.UseBorderPadding = use_padding_time;
                     if (j==6)
                     {
-                        from.FixedHeight = row_height_time + 2;
+                        Zeit.FixedHeight = row_height_time + 2;
                         if (k == 5)
                         {
-                            from.BorderWidthLeft = 0.25f;
-                            from.BorderWidthTop = 0.25f;
-                            from.BorderWidthRight = 1.25f;
-                            from.BorderWidthBottom = 1.5f;
+                            Zeit.BorderWidthLeft = 0.25f;
+                            Zeit.BorderWidthTop = 0.25f;
+                            Zeit.BorderWidthRight = 1.25f;
+                            Zeit.BorderWidthBottom = 1.5f;
                         }
                         else
                         {
-                            from.BorderWidthLeft = 0.25f;
-                            from.BorderWidthTop = 0.25f;
-                            from.BorderWidthRight = 0.25f;
-                            from.BorderWidthBottom = 1.5f;
+                            Zeit.BorderWidthLeft = 0.25f;
+                            Zeit.BorderWidthTop = 0.25f;
+                            Zeit.BorderWidthRight = 0.25f;
+                            Zeit.BorderWidthBottom = 1.5f;
                         }
                     }
                     else if (k==5)
                     {
-                        from.BorderWidthLeft = 0.25f;
-                        from.BorderWidthTop = 0.25f;
-                        from.BorderWidthRight = 1.5f;
-                        from.BorderWidthBottom = 0.25f;
+                        Zeit.BorderWidthLeft = 0.25f;
+                        Zeit.BorderWidthTop = 0.25f;
+                        Zeit.BorderWidthRight = 1.5f;
+                        Zeit.BorderWidthBottom = 0.25f;
                     }
                     else
                     {
-                        from.BorderWidthLeft = 0.25f;
-                        from.BorderWidthTop = 0.25f;
-                        from.BorderWidthRight = 0.25f;
-                        from.BorderWidthBottom = 0.25f;
+                        Zeit.BorderWidthLeft = 0.25f;
+                        Zeit.BorderWidthTop = 0.25f;
+                        Zeit.BorderWidthRight = 0.25f;
+                        Zeit.BorderWidthBottom = 0.25f;
                     }
-                    table.AddCell(from);
+                    table.AddCell(Zeit);
                     // Advancing start here makes each table consume exactly 42 rows, independent
                     // of the start values passed by other schedules.
                     start++;                    

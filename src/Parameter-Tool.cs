@@ -22,7 +22,7 @@ namespace ParameterTool
         public bool closePending = false;
         private System.ComponentModel.IContainer components = null;
         public System.Windows.Forms.ProgressBar progressBar1;
-        private System.Windows.Forms.Label lbl_Übergabestation;
+        private System.Windows.Forms.Label lbl_Fortschritt;
         private System.Windows.Forms.Label lbl_von;
         private System.Windows.Forms.Label lbl_current;
         private System.Windows.Forms.Label lbl_total;
@@ -108,7 +108,7 @@ namespace ParameterTool
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Progress_Form));
             this.progressBar1 = new System.Windows.Forms.ProgressBar();
-            this.lbl_Übergabestation = new System.Windows.Forms.Label();
+            this.lbl_Fortschritt = new System.Windows.Forms.Label();
             this.lbl_von = new System.Windows.Forms.Label();
             this.lbl_current = new System.Windows.Forms.Label();
             this.lbl_total = new System.Windows.Forms.Label();
@@ -121,16 +121,16 @@ namespace ParameterTool
             this.progressBar1.Size = new System.Drawing.Size(478, 30);
             this.progressBar1.TabIndex = 0;
             // 
-            // lbl_Übergabestation
+            // lbl_Fortschritt
             // 
-            this.lbl_Übergabestation.AutoSize = true;
-            this.lbl_Übergabestation.Font = new System.Drawing.Font("Arial", 12.25F, System.Drawing.FontStyle.Bold);
-            this.lbl_Übergabestation.ForeColor = System.Drawing.Color.FromArgb(21, 112, 165);
-            this.lbl_Übergabestation.Location = new System.Drawing.Point(8, 9);
-            this.lbl_Übergabestation.Name = "lbl_Übergabestation";
-            this.lbl_Übergabestation.Size = new System.Drawing.Size(93, 19);
-            this.lbl_Übergabestation.TabIndex = 13;
-            this.lbl_Übergabestation.Text = "Fortschritt";
+            this.lbl_Fortschritt.AutoSize = true;
+            this.lbl_Fortschritt.Font = new System.Drawing.Font("Arial", 12.25F, System.Drawing.FontStyle.Bold);
+            this.lbl_Fortschritt.ForeColor = System.Drawing.Color.FromArgb(21, 112, 165);
+            this.lbl_Fortschritt.Location = new System.Drawing.Point(8, 9);
+            this.lbl_Fortschritt.Name = "lbl_Fortschritt";
+            this.lbl_Fortschritt.Size = new System.Drawing.Size(93, 19);
+            this.lbl_Fortschritt.TabIndex = 13;
+            this.lbl_Fortschritt.Text = "Fortschritt";
             // 
             // lbl_von
             // 
@@ -176,7 +176,7 @@ namespace ParameterTool
             this.Controls.Add(this.lbl_total);
             this.Controls.Add(this.lbl_current);
             this.Controls.Add(this.lbl_von);
-            this.Controls.Add(this.lbl_Übergabestation);
+            this.Controls.Add(this.lbl_Fortschritt);
             this.Controls.Add(this.progressBar1);
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.Name = "Progress_Form";
@@ -1254,7 +1254,7 @@ namespace ParameterTool
             _bgw.RunWorkerAsync();
         }
 
-        public void CancleUpload()
+        public void CancelUpload()
         {
             if (_bgw != null && _bgw.IsBusy)
                 _bgw.CancelAsync();
@@ -1271,12 +1271,12 @@ namespace ParameterTool
         static void Main()
         {
             //Initialisiert beim Programmstart die .DLL_Files aus dem Embedded Ressource
-            string iTestShase = "ParameterTool.iTextSharp";
+            string iTextSharpFile = "ParameterTool.iTextSharp";
             string zipFile = "ParameterTool.Ionic.Zip";
 
             // The resource names carry the default namespace prefix:
             // "ParameterTool.iTextSharp.dll" and "ParameterTool.Ionic.Zip.dll".
-            EmbeddedAssembly.Load(iTestShase + ".dll", iTestShase + ".dll");
+            EmbeddedAssembly.Load(iTextSharpFile + ".dll", iTextSharpFile + ".dll");
 
             EmbeddedAssembly.Load(zipFile + ".dll", zipFile + ".dll");
 

@@ -292,7 +292,7 @@ namespace ParameterTool.Kommunikation
             tcp_data[27] = (Byte)(~temp_chks);
 
             DataCollector dc = new DataCollector();
-            DataHandler data_handler_new = new DataHandler();
+            DataHandler data_handler = new DataHandler();
             List<HKname> HKnames = new List<HKname>();
             this.stream.Write(tcp_data, 0, tcp_data.Length);
             Thread.Sleep(1000);
@@ -306,7 +306,7 @@ namespace ParameterTool.Kommunikation
             if ( check_result == true )
             {
               
-                bool check_handle_resp = data_handler_new.HandleTelegramm("M", HKnames, response);
+                bool check_handle_resp = data_handler.HandleTelegramm("M", HKnames, response);
 
                 if (check_handle_resp == true)
                 {
@@ -385,8 +385,8 @@ namespace ParameterTool.Kommunikation
             int slaveHi = slave_id / 256;
             int slaveLo = slave_id % 256;
 
-            int tmpHi = offset / 256;
-            int tmpLo = offset % 256;
+            int offsetHi = offset / 256;
+            int offsetLo = offset % 256;
 
             tcp_data[0] = 0x53;     // 'S'
             tcp_data[1] = (byte)slaveHi;
@@ -395,8 +395,8 @@ namespace ParameterTool.Kommunikation
                 tcp_data[3] = 0x53;     // 'S'
             else
                 tcp_data[3] = 0x56;     // 'V'
-            tcp_data[4] = (byte)tmpLo;
-            tcp_data[5] = (byte)tmpHi;
+            tcp_data[4] = (byte)offsetLo;
+            tcp_data[5] = (byte)offsetHi;
             tcp_data[6] = (byte)value;
             tcp_data[7] = (byte)(value >> 8);
 
