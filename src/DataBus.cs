@@ -166,7 +166,6 @@ namespace ParameterTool
                 message[10] = chksum;
                 message[11] = (byte)~chksum;
 
-                Stream stream = sp.BaseStream;
                 try
                 {
                     DataCollector collector = new DataCollector(ref sp, ref response);
@@ -808,11 +807,10 @@ namespace ParameterTool
             byte chksumxor = 0;
             for (int i = 0; i < laenge - 2; i++)
             {
-                chksumxor ^= (byte)message[i];
+                chksumxor ^= message[i];
             }
             CRC[0] = chksumxor;
-            byte chksumor = (byte)~chksumxor;
-            CRC[1] = chksumor;
+            CRC[1] = (byte)~chksumxor;
         }
 
         /// <summary>

@@ -111,8 +111,7 @@ namespace ParameterTool
                     }
 
                     crc[0] = sum;
-                    byte inv = (byte)~sum;
-                    crc[1] = inv;
+                    crc[1] = (byte)~sum;
                     if ((crc[0] == _data[count - 2]) && (crc[1] == _data[count - 1]))
                     {
                         return true;
@@ -146,8 +145,7 @@ namespace ParameterTool
                 }
 
                 crc[0] = sum;
-                byte inv = (byte)~sum;
-                crc[1] = inv;
+                crc[1] = (byte)~sum;
                 if ((crc[0] == data[count - 2]) && (crc[1] == data[count - 1]))
                 {
                     return true;

@@ -89,8 +89,7 @@ namespace ParameterTool
             }
             if (format == "%02d")
             {
-                handled_data = multiplied_value.ToString("F0", CultureInfo.InvariantCulture);
-                // Overrides the previous line, padding to two digits, e.g. 7 gives "07".
+                // Pads to two digits, e.g. 7 gives "07".
                 handled_data = String.Format(CultureInfo.InvariantCulture, "{0:00}", multiplied_value);
             }
             if (format == "%04.0f")
@@ -154,7 +153,7 @@ namespace ParameterTool
                 }
                 else if (interpretation == "BYTE")
                 {
-                    raw_value = (byte)(response[i]);
+                    raw_value = response[i];
                     i += 1;
                 }
                 else if (interpretation == "CHAR")

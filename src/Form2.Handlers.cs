@@ -21,7 +21,6 @@ namespace ParameterTool
         /// </summary>
         private void drawBoxes(ref XmlDocument doc, Panel panel)
         {
-            TabPage station = (TabPage)TabControl.TabPages["Schemarechner"];
             XmlElement root = doc.DocumentElement;
 
             //parse panel name to get key
@@ -38,7 +37,7 @@ namespace ParameterTool
                 key = n_panel.Attributes["KEY"].Value;
 
                 //set headline
-                Control lbl_control = (Control)panel.Controls["lbl_Title_" + panel_key];
+                Control lbl_control = panel.Controls["lbl_Title_" + panel_key];
                 if (n_panel["NAME"] != null)
                 {
                     lbl_control.Text = n_panel["NAME"].InnerText;
@@ -49,7 +48,7 @@ namespace ParameterTool
                 string[] location = new string[] { };
                 if (n_panel["LOCATION"] != null)
                 {
-                    location = n_panel["LOCATION"].InnerText.ToString().Split(',');
+                    location = n_panel["LOCATION"].InnerText.Split(',');
                     int x, y;
                     // LOCATION must hold at least two comma-separated parts, as in "120,40". If
                     // either part is not an integer, the panel keeps its designer position.
@@ -66,7 +65,7 @@ namespace ParameterTool
                     // DP holds a 1-based data point id, so the row index is status_ID - 1.
                     status_ID = int.Parse(n_panel["STATUS"].SelectSingleNode("DP").InnerText);
 
-                    lbl_control = (Control)panel.Controls["lbl_Status_" + panel_key + "_out"];
+                    lbl_control = panel.Controls["lbl_Status_" + panel_key + "_out"];
                     string ist_value = this.DPKT.Rows[(status_ID - 1)]["Werte"].ToString();
 
                     int i = 0;
@@ -696,11 +695,11 @@ namespace ParameterTool
                         // The save command is writing 1 to DP 65. Over serial it is sent only if
                         // the port opens, and the port is closed in either case.
                         if (this.db.Open(_form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()), 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One))
-                            this.set_data.WriteToSPS(65, 1.ToString());
+                            this.set_data.WriteToSPS(65, "1");
                         this.db.Close();
                     }
                     else
-                        this.set_data.WriteToSPS_TCP(65, 1.ToString());
+                        this.set_data.WriteToSPS_TCP(65, "1");
                 }
             }
             else
@@ -719,12 +718,12 @@ namespace ParameterTool
                     if (_form1.comm == Comm.SerialPort)
                     {
                         if (this.db.Open(_form1.cbPort.SelectedItem.ToString(), Convert.ToInt32(_form1.cbBaudrate.SelectedItem.ToString()), 8, System.IO.Ports.Parity.None, System.IO.Ports.StopBits.One))
-                            this.set_data.WriteToSPS(62, 1.ToString());
+                            this.set_data.WriteToSPS(62, "1");
                         this.db.Close();
                     }
                     else
                     {
-                        this.set_data.WriteToSPS_TCP(62, 1.ToString());
+                        this.set_data.WriteToSPS_TCP(62, "1");
                     }
                     // Data is read again only after a fixed one-second pause following the load
                     // command.
@@ -910,9 +909,8 @@ namespace ParameterTool
                                 this.set_DPKT_dict.Add(dp_id, dp_value);
 
                         }
-                        bool is_MMC = true;
                         // Passing true selects the MMC variant of SetValues.
-                        set_data.SetValues(is_MMC);
+                        set_data.SetValues(true);
                         //new update procedure: data is written directly into respective datagrid
                     }
                     else

@@ -52,7 +52,6 @@ namespace ParameterTool
             _serial_number = serial_number;
             _is_MR08 = is_MR08;
             _titel = titel;
-            _titel = titel;
             _Kunde = Kunde;
             _Techniker = Techniker;
         }

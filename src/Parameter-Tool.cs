@@ -268,7 +268,7 @@ namespace ParameterTool
                     {
                         if (DP.SelectSingleNode("NAME") != null)
                         {
-                            zwischenspeicher[0] = DP["NAME"].InnerText.ToString();
+                            zwischenspeicher[0] = DP["NAME"].InnerText;
                         }
                         else
                         {
@@ -277,7 +277,7 @@ namespace ParameterTool
 
                         if (DP.SelectSingleNode("UNIT") != null)
                         {
-                            zwischenspeicher[1] = DP["UNIT"].InnerText.ToString();
+                            zwischenspeicher[1] = DP["UNIT"].InnerText;
                         }
                         else
                         {
@@ -286,7 +286,7 @@ namespace ParameterTool
 
                         if (DP.SelectSingleNode("ALIAS") != null)
                         {
-                            zwischenspeicher[2] = DP["ALIAS"].InnerText.ToString();
+                            zwischenspeicher[2] = DP["ALIAS"].InnerText;
                         }
                         else
                         {
@@ -295,7 +295,7 @@ namespace ParameterTool
 
                         if (DP.SelectSingleNode("FRMT") != null)
                         {
-                            zwischenspeicher[3] = DP["FRMT"].InnerText.ToString();
+                            zwischenspeicher[3] = DP["FRMT"].InnerText;
                         }
                         else
                         {
@@ -304,7 +304,7 @@ namespace ParameterTool
 
                         if (DP.SelectSingleNode("INTP") != null)
                         {
-                            zwischenspeicher[4] = DP["INTP"].InnerText.ToString();
+                            zwischenspeicher[4] = DP["INTP"].InnerText;
                         }
                         else
                         {
@@ -313,7 +313,7 @@ namespace ParameterTool
 
                         if (DP.SelectSingleNode("MUL") != null)
                         {
-                            zwischenspeicher[5] = DP["MUL"].InnerText.ToString();
+                            zwischenspeicher[5] = DP["MUL"].InnerText;
                         }
                         else
                         {
@@ -420,7 +420,7 @@ namespace ParameterTool
                     int[] range = new int[] { };
                     if (view.SelectSingleNode("DISPLAY") != null)
                     {
-                        display = view["DISPLAY"].InnerText.ToString().Split(',');
+                        display = view["DISPLAY"].InnerText.Split(',');
                     }
 
                     foreach (string r in display)
@@ -518,7 +518,7 @@ namespace ParameterTool
             if (_db.Open(_com_port, _baud_rate, 8, Parity.None, StopBits.One))
             {
                 DataHandler handler = new DataHandler();
-                if (_db.ReadBus(Convert.ToUInt16(_slave_id.ToString()), 0, "V", ref telegram_receive))
+                if (_db.ReadBus(Convert.ToUInt16(_slave_id), 0, "V", ref telegram_receive))
                 {
                     handler.HandleTelegramm("V", DPKT, telegram_receive);
                 }
@@ -529,7 +529,7 @@ namespace ParameterTool
                     return false;
                 }
 
-                if (_db.ReadBus(Convert.ToUInt16(_slave_id.ToString()), 0, "I", ref telegram_receive))
+                if (_db.ReadBus(Convert.ToUInt16(_slave_id), 0, "I", ref telegram_receive))
                 {
                     handler.HandleTelegramm("I", DPKT, telegram_receive);
                     _db.Close();
@@ -561,7 +561,7 @@ namespace ParameterTool
             if (_db.Open(_com_port, _baud_rate, 8, Parity.None, StopBits.One))
             {
                 DataHandler handler = new DataHandler();
-                if (_db.ReadBus(Convert.ToUInt16(_slave_id.ToString()), 0, "S", ref telegram_receive))
+                if (_db.ReadBus(Convert.ToUInt16(_slave_id), 0, "S", ref telegram_receive))
                 {
                     handler.HandleTelegramm("S", DPKT, telegram_receive);
                 }
@@ -571,12 +571,12 @@ namespace ParameterTool
                     _db.Close();
                     return false;
                 }
-                if (_db.ReadBus(Convert.ToUInt16(_slave_id.ToString()), 0, "L", ref telegram_receive))
+                if (_db.ReadBus(Convert.ToUInt16(_slave_id), 0, "L", ref telegram_receive))
                 {
                     handler.HandleTelegramm("L", DPKT, telegram_receive);
                     _db.Close();
                 }
-                else if (_db.ReadBus(Convert.ToUInt16(_slave_id.ToString()), 0, "I", ref telegram_receive))
+                else if (_db.ReadBus(Convert.ToUInt16(_slave_id), 0, "I", ref telegram_receive))
                 {
                     handler.HandleTelegramm("I", DPKT, telegram_receive);
                     _db.Close();
@@ -625,7 +625,7 @@ namespace ParameterTool
             DataHandler handler = new DataHandler();
             // A readParameter result above zero counts as success. A failed read returns false
             // without updating _status; only exceptions caught in GetFromServer set it.
-            if (_client.readParameter(Convert.ToUInt16(_slave_id.ToString()), "V", ref telegram_receive) > 0)
+            if (_client.readParameter(Convert.ToUInt16(_slave_id), "V", ref telegram_receive) > 0)
             {
                 handler.HandleTelegramm("V", DPKT, telegram_receive);
             }
@@ -634,7 +634,7 @@ namespace ParameterTool
                 return false;
             }
 
-            if (_client.readParameter(Convert.ToUInt16(_slave_id.ToString()), "I", ref telegram_receive) > 0)
+            if (_client.readParameter(Convert.ToUInt16(_slave_id), "I", ref telegram_receive) > 0)
             {
                 handler.HandleTelegramm("I", DPKT, telegram_receive);
             }
@@ -650,7 +650,7 @@ namespace ParameterTool
         {
             List<byte> telegram_receive = new List<byte>();
             DataHandler handler = new DataHandler();
-            if (_client.readParameter(Convert.ToUInt16(_slave_id.ToString()), "S", ref telegram_receive) > 0)
+            if (_client.readParameter(Convert.ToUInt16(_slave_id), "S", ref telegram_receive) > 0)
             {
                 handler.HandleTelegramm("S", DPKT, telegram_receive);
             }
@@ -659,11 +659,11 @@ namespace ParameterTool
                 return false;
             }
 
-            if (_client.readParameter(Convert.ToUInt16(_slave_id.ToString()), "L", ref telegram_receive) > 0)
+            if (_client.readParameter(Convert.ToUInt16(_slave_id), "L", ref telegram_receive) > 0)
             {
                 handler.HandleTelegramm("L", DPKT, telegram_receive);
             }
-            else if (_client.readParameter(Convert.ToUInt16(_slave_id.ToString()), "I", ref telegram_receive) > 0) //falls am Gerät gar keine Werte gesetzt/kompatibel
+            else if (_client.readParameter(Convert.ToUInt16(_slave_id), "I", ref telegram_receive) > 0) //falls am Gerät gar keine Werte gesetzt/kompatibel
             {
                 handler.HandleTelegramm("I", DPKT, telegram_receive);
             }
@@ -700,7 +700,7 @@ namespace ParameterTool
             if (_db.Open(_com_port, _baud_rate, 8, Parity.None, StopBits.One))
             {
                 DataHandler handler = new DataHandler();
-                if (_db.ReadQuery(Convert.ToUInt16(_slave_id.ToString()), 0, ref telegram_receive))
+                if (_db.ReadQuery(Convert.ToUInt16(_slave_id), 0, ref telegram_receive))
                 {
                     // The Q reply decides the controller type. That type selects the telegram set,
                     // the default config resource and the default circuit names, so this must run
@@ -728,7 +728,7 @@ namespace ParameterTool
         {
             List<byte> telegram_receive = new List<byte>();
             DataHandler handler = new DataHandler();
-            if (_client.ReadQuery(Convert.ToUInt16(_slave_id.ToString()), ref telegram_receive))
+            if (_client.ReadQuery(Convert.ToUInt16(_slave_id), ref telegram_receive))
             {
                 _is_MR08.Value = handler.HandleTelegramm("Q", telegram_receive);
             }
@@ -750,7 +750,7 @@ namespace ParameterTool
                 List<byte> telegram_receive = new List<byte>();
                 if (_db.Open(_com_port, _baud_rate, 8, Parity.None, StopBits.One))
                 {
-                    if (_db.GetHKnames(ref telegram_receive, Convert.ToUInt16(_slave_id.ToString())))
+                    if (_db.GetHKnames(ref telegram_receive, Convert.ToUInt16(_slave_id)))
                     {
                         _db.Close();
                         DataHandler handler = new DataHandler();
@@ -812,7 +812,7 @@ namespace ParameterTool
             if (DPKT.Rows[70]["Werte"].ToString() == "1")
             {
                 List<byte> telegram_receive = new List<byte>();
-                if (_client.getHKnames(ref telegram_receive, Convert.ToUInt16(_slave_id.ToString())))
+                if (_client.getHKnames(ref telegram_receive, Convert.ToUInt16(_slave_id)))
                 {
                     DataHandler handler = new DataHandler();
                     _status = _client.conn_status;

@@ -81,7 +81,7 @@ namespace ParameterTool.Kommunikation
             // Datenstrom wird hier geschrieben
             stream.Write(tcp_data, 0, tcp_data.Length);
             conn_status = telegramm + "-Telegram zum Client geschrieben";
-            Thread.Sleep(Math.Max(1000, 0));
+            Thread.Sleep(1000);
             
             byte[] data = new byte[1208];
 
@@ -130,7 +130,7 @@ namespace ParameterTool.Kommunikation
             // Berechnung des CHK 
             Byte temp_chks = 0;
             for (int i = 0; i < 10; i++) temp_chks = (Byte)(temp_chks ^ tcp_data[i]);
-            tcp_data[10] = (Byte)(temp_chks);
+            tcp_data[10] = temp_chks;
             tcp_data[11] = (Byte)(~temp_chks);
             
 
@@ -232,7 +232,7 @@ namespace ParameterTool.Kommunikation
 
             Byte temp_chks = 0;
             for (int i = 0; i < 12; i++) temp_chks = (Byte)(temp_chks ^ tcp_data[i]);
-            tcp_data[12] = (Byte)(temp_chks);
+            tcp_data[12] = temp_chks;
             tcp_data[13] = (Byte)(~temp_chks);
 
             try
@@ -402,7 +402,7 @@ namespace ParameterTool.Kommunikation
 
             Byte temp_chks = 0;
             for (int i = 0; i < 8; i++) temp_chks = (Byte)(temp_chks ^ tcp_data[i]);
-            tcp_data[8] = (Byte)(temp_chks);
+            tcp_data[8] = temp_chks;
             tcp_data[9] = (Byte)(~temp_chks);
 
 
@@ -487,7 +487,7 @@ namespace ParameterTool.Kommunikation
                 for (int i = 0; i < 9; i++)
                     temp_chks ^= tcp_data[i];
 
-                tcp_data[9] = (byte)(temp_chks);
+                tcp_data[9] = temp_chks;
                 tcp_data[10] = (byte)~(temp_chks);
             }
 
