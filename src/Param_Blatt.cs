@@ -435,7 +435,7 @@ namespace ParameterTool
             // These are relative widths over 250 pt: ID 25, Name 150, Wert 37.5, Einheit 37.5.
             float[] widths = new float[] { 10f, 60f, 15f, 15f }; // ID, Name, Wert, Einheit
             table.SetWidths(widths);
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
 
             //Style Parameters
             const float row_height = 16f;
@@ -446,12 +446,12 @@ namespace ParameterTool
             iTextSharp.text.Font Head_Font = FontFactory.GetFont("Arial", 8.25f, Font.BOLD, iTextSharp.text.Color.WHITE);
             PdfPCell ID = new PdfPCell(new Phrase("ID", Head_Font));
             ID.FixedHeight = row_height;
-            ID.HorizontalAlignment = 1;
+            ID.HorizontalAlignment = Element.ALIGN_CENTER;
             ID.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             ID.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            // 15 enables all four borders. Outer edges are 1.5 pt and inner lines 0.25 pt, so each
-            // table looks framed.
-            ID.Border = 15;
+            // Rectangle.BOX enables all four borders. Outer edges are 1.5 pt and inner lines 0.25
+            // pt, so each table looks framed.
+            ID.Border = Rectangle.BOX;
             ID.BorderWidthLeft = 1.5f;
             ID.BorderWidthTop = 1.5f;
             ID.BorderWidthRight = 0.25f;
@@ -463,10 +463,10 @@ namespace ParameterTool
 
             PdfPCell Name = new PdfPCell(new Phrase(bezeichnung, Head_Font));
             Name.FixedHeight = row_height;
-            Name.HorizontalAlignment = 1;
+            Name.HorizontalAlignment = Element.ALIGN_CENTER;
             Name.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Name.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Name.Border = 15;
+            Name.Border = Rectangle.BOX;
             Name.BorderWidthLeft = 0.25f;
             Name.BorderWidthTop = 1.5f;
             Name.BorderWidthRight = 0.25f;
@@ -478,10 +478,10 @@ namespace ParameterTool
 
             PdfPCell Wert = new PdfPCell(new Phrase("Wert", Head_Font));
             Wert.FixedHeight = row_height;
-            Wert.HorizontalAlignment = 1;
+            Wert.HorizontalAlignment = Element.ALIGN_CENTER;
             Wert.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Wert.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Wert.Border = 15;
+            Wert.Border = Rectangle.BOX;
             Wert.BorderWidthLeft = 0.25f;
             Wert.BorderWidthTop = 1.5f;
             Wert.BorderWidthRight = 0.25f;
@@ -493,10 +493,10 @@ namespace ParameterTool
 
             PdfPCell Einheit = new PdfPCell(new Phrase("Einheit", Head_Font));
             Einheit.FixedHeight = row_height;
-            Einheit.HorizontalAlignment = 1;
+            Einheit.HorizontalAlignment = Element.ALIGN_CENTER;
             Einheit.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Einheit.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Einheit.Border = 15;
+            Einheit.Border = Rectangle.BOX;
             Einheit.BorderWidthLeft = 0.25f;
             Einheit.BorderWidthTop = 1.5f;
             Einheit.BorderWidthRight = 1.5f;
@@ -535,7 +535,7 @@ namespace ParameterTool
             table.LockedWidth = true;
             float[] widths = new float[] { 10f, 60f, 15f, 15f }; // ID, Name, Wert, Einheit
             table.SetWidths(widths);
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
 
             //Style Parameters
             const float row_height = 16f;
@@ -546,10 +546,10 @@ namespace ParameterTool
             iTextSharp.text.Font Head_Font = FontFactory.GetFont("Arial", 8.25f, Font.BOLD, iTextSharp.text.Color.WHITE);
             PdfPCell ID = new PdfPCell(new Phrase("ID", Head_Font));
             ID.FixedHeight = row_height;
-            ID.HorizontalAlignment = 1;
+            ID.HorizontalAlignment = Element.ALIGN_CENTER;
             ID.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             ID.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            ID.Border = 15;
+            ID.Border = Rectangle.BOX;
             ID.BorderWidthLeft = 1.5f;
             ID.BorderWidthTop = 1.5f;
             ID.BorderWidthRight = 0.25f;
@@ -561,10 +561,10 @@ namespace ParameterTool
 
             PdfPCell Name = new PdfPCell(new Phrase(bezeichnung, Head_Font));
             Name.FixedHeight = row_height;
-            Name.HorizontalAlignment = 1;
+            Name.HorizontalAlignment = Element.ALIGN_CENTER;
             Name.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Name.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Name.Border = 15;
+            Name.Border = Rectangle.BOX;
             Name.BorderWidthLeft = 0.25f;
             Name.BorderWidthTop = 1.5f;
             Name.BorderWidthRight = 0.25f;
@@ -576,10 +576,10 @@ namespace ParameterTool
 
             PdfPCell Wert = new PdfPCell(new Phrase("Wert", Head_Font));
             Wert.FixedHeight = row_height;
-            Wert.HorizontalAlignment = 1;
+            Wert.HorizontalAlignment = Element.ALIGN_CENTER;
             Wert.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Wert.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Wert.Border = 15;
+            Wert.Border = Rectangle.BOX;
             Wert.BorderWidthLeft = 0.25f;
             Wert.BorderWidthTop = 1.5f;
             Wert.BorderWidthRight = 0.25f;
@@ -591,10 +591,10 @@ namespace ParameterTool
 
             PdfPCell Einheit = new PdfPCell(new Phrase("Einheit", Head_Font));
             Einheit.FixedHeight = row_height;
-            Einheit.HorizontalAlignment = 1;
+            Einheit.HorizontalAlignment = Element.ALIGN_CENTER;
             Einheit.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Einheit.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Einheit.Border = 15;
+            Einheit.Border = Rectangle.BOX;
             Einheit.BorderWidthLeft = 0.25f;
             Einheit.BorderWidthTop = 1.5f;
             Einheit.BorderWidthRight = 1.5f;
@@ -631,7 +631,7 @@ namespace ParameterTool
             // Relative widths over 250 pt: 50, 125 and 75.
             float[] widths = new float[] { 20f, 50f, 30f }; // ID, Name, Wert
             table.SetWidths(widths);
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
 
             //Style Parameters
             const float row_height = 16f;
@@ -642,10 +642,10 @@ namespace ParameterTool
             iTextSharp.text.Font Head_Font = FontFactory.GetFont("Arial", 8.25f, Font.BOLD, iTextSharp.text.Color.WHITE);
             PdfPCell ID = new PdfPCell(new Phrase("ID", Head_Font));
             ID.FixedHeight = row_height;
-            ID.HorizontalAlignment = 1;
+            ID.HorizontalAlignment = Element.ALIGN_CENTER;
             ID.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             ID.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            ID.Border = 15;
+            ID.Border = Rectangle.BOX;
             ID.BorderWidthLeft = 1.5f;
             ID.BorderWidthTop = 1.5f;
             ID.BorderWidthRight = 0.25f;
@@ -657,10 +657,10 @@ namespace ParameterTool
 
             PdfPCell Name = new PdfPCell(new Phrase(bezeichnung, Head_Font));
             Name.FixedHeight = row_height;
-            Name.HorizontalAlignment = 1;
+            Name.HorizontalAlignment = Element.ALIGN_CENTER;
             Name.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Name.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Name.Border = 15;
+            Name.Border = Rectangle.BOX;
             Name.BorderWidthLeft = 0.25f;
             Name.BorderWidthTop = 1.5f;
             Name.BorderWidthRight = 0.25f;
@@ -672,10 +672,10 @@ namespace ParameterTool
 
             PdfPCell Wert = new PdfPCell(new Phrase("Wert", Head_Font));
             Wert.FixedHeight = row_height;
-            Wert.HorizontalAlignment = 1;
+            Wert.HorizontalAlignment = Element.ALIGN_CENTER;
             Wert.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Wert.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Wert.Border = 15;
+            Wert.Border = Rectangle.BOX;
             Wert.BorderWidthLeft = 0.25f;
             Wert.BorderWidthTop = 1.5f;
             Wert.BorderWidthRight = 1.5f;
@@ -694,10 +694,10 @@ namespace ParameterTool
 
             PdfPCell DPKT_Cell = new PdfPCell(new Phrase("797 / 798", Normal_Font_));
             DPKT_Cell.FixedHeight = row_height_;
-            DPKT_Cell.HorizontalAlignment = 1;
+            DPKT_Cell.HorizontalAlignment = Element.ALIGN_CENTER;
             DPKT_Cell.BackgroundColor = iTextSharp.text.Color.WHITE;
             DPKT_Cell.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            DPKT_Cell.Border = 15;
+            DPKT_Cell.Border = Rectangle.BOX;
             // Overrides the height set above. The last row is 2 pt taller to fit its 1.5 pt bottom
             // border.
             DPKT_Cell.FixedHeight = row_height_ + 2;
@@ -713,10 +713,10 @@ namespace ParameterTool
 
             PdfPCell Bezeichnung = new PdfPCell(new Phrase("Seriennummer", Normal_Font_));
             Bezeichnung.FixedHeight = row_height_;
-            Bezeichnung.HorizontalAlignment = 0;
+            Bezeichnung.HorizontalAlignment = Element.ALIGN_LEFT;
             Bezeichnung.BackgroundColor = iTextSharp.text.Color.WHITE;
             Bezeichnung.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Bezeichnung.Border = 15;
+            Bezeichnung.Border = Rectangle.BOX;
             Bezeichnung.FixedHeight = row_height_ + 2;
             Bezeichnung.BorderWidthLeft = 0.25f;
             Bezeichnung.BorderWidthTop = 0.25f;
@@ -730,10 +730,10 @@ namespace ParameterTool
 
             PdfPCell Sernr = new PdfPCell(new Phrase(_serial_number._str, Normal_Font_));
             Sernr.FixedHeight = row_height;
-            Sernr.HorizontalAlignment = 1;
+            Sernr.HorizontalAlignment = Element.ALIGN_CENTER;
             Sernr.BackgroundColor = iTextSharp.text.Color.WHITE;
             Sernr.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Sernr.Border = 15;
+            Sernr.Border = Rectangle.BOX;
             Sernr.FixedHeight = row_height_ + 2;
             Sernr.BorderWidthLeft = 0.25f;
             Sernr.BorderWidthTop = 0.25f;
@@ -764,10 +764,10 @@ namespace ParameterTool
             // document fails.
             PdfPCell DPKT = new PdfPCell(new Phrase(_DPKT.Rows[i]["ID"].ToString(), Normal_Font));
             DPKT.FixedHeight = row_height;
-            DPKT.HorizontalAlignment = 1;
+            DPKT.HorizontalAlignment = Element.ALIGN_CENTER;
             DPKT.BackgroundColor = iTextSharp.text.Color.WHITE;
             DPKT.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            DPKT.Border = 15;
+            DPKT.Border = Rectangle.BOX;
             if (final_row)
             {
                 // 2 pt extra height keeps the text clear of the thicker 1.5 pt bottom border.
@@ -792,10 +792,10 @@ namespace ParameterTool
 
             PdfPCell Bezeichnung = new PdfPCell(new Phrase(_DPKT.Rows[i]["Name"].ToString(), Normal_Font));
             Bezeichnung.FixedHeight = row_height;
-            Bezeichnung.HorizontalAlignment = 0;
+            Bezeichnung.HorizontalAlignment = Element.ALIGN_LEFT;
             Bezeichnung.BackgroundColor = iTextSharp.text.Color.WHITE;
             Bezeichnung.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Bezeichnung.Border = 15;   
+            Bezeichnung.Border = Rectangle.BOX;   
             if (final_row)
             {
                 Bezeichnung.FixedHeight = row_height + 2;
@@ -819,10 +819,10 @@ namespace ParameterTool
 
             PdfPCell Wert = new PdfPCell(new Phrase(_DPKT.Rows[i]["Werte"].ToString(), Normal_Font));
             Wert.FixedHeight = row_height;
-            Wert.HorizontalAlignment = 1;
+            Wert.HorizontalAlignment = Element.ALIGN_CENTER;
             Wert.BackgroundColor = iTextSharp.text.Color.WHITE;
             Wert.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Wert.Border = 15;
+            Wert.Border = Rectangle.BOX;
             if (final_row)
             {
                 Wert.FixedHeight = row_height + 2;
@@ -846,10 +846,10 @@ namespace ParameterTool
 
             PdfPCell Einheit = new PdfPCell(new Phrase(_DPKT.Rows[i]["Einheit"].ToString(), Normal_Font));
             Einheit.FixedHeight = row_height;
-            Einheit.HorizontalAlignment = 1;
+            Einheit.HorizontalAlignment = Element.ALIGN_CENTER;
             Einheit.BackgroundColor = iTextSharp.text.Color.WHITE;
             Einheit.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Einheit.Border = 15; 
+            Einheit.Border = Rectangle.BOX; 
             if (final_row)
             {
                 Einheit.FixedHeight = row_height + 2;
@@ -886,7 +886,7 @@ namespace ParameterTool
             const float pr = 0.133333337f;
             float[] widths = new float[] { 0.2f, pr, pr, pr, pr, pr, pr };
             table.SetWidths(widths);
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
 
             //Style Parameters
             float row_height = 16f;
@@ -898,10 +898,10 @@ namespace ParameterTool
             // The top-left header cell carries the schedule title instead of a column name.
             PdfPCell ID = new PdfPCell(new Phrase(bezeichnung, Head_Font));
             ID.FixedHeight = row_height;
-            ID.HorizontalAlignment = 0;
+            ID.HorizontalAlignment = Element.ALIGN_LEFT;
             ID.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             ID.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            ID.Border = 15;
+            ID.Border = Rectangle.BOX;
             ID.BorderWidthLeft = 1.5f;
             ID.BorderWidthTop = 1.5f;
             ID.BorderWidthRight = 0.25f;
@@ -913,10 +913,10 @@ namespace ParameterTool
 
             PdfPCell Von = new PdfPCell(new Phrase("Von", Head_Font));
             Von.FixedHeight = row_height;
-            Von.HorizontalAlignment = 1;
+            Von.HorizontalAlignment = Element.ALIGN_CENTER;
             Von.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Von.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Von.Border = 15;
+            Von.Border = Rectangle.BOX;
             Von.BorderWidthLeft = 0.25f;
             Von.BorderWidthTop = 1.5f;
             Von.BorderWidthRight = 0.25f;
@@ -928,10 +928,10 @@ namespace ParameterTool
 
             PdfPCell Bis = new PdfPCell(new Phrase("Bis", Head_Font));
             Bis.FixedHeight = row_height;
-            Bis.HorizontalAlignment = 1;
+            Bis.HorizontalAlignment = Element.ALIGN_CENTER;
             Bis.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Bis.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Bis.Border = 15;
+            Bis.Border = Rectangle.BOX;
             Bis.BorderWidthLeft = 0.25f;
             Bis.BorderWidthTop = 1.5f;
             Bis.BorderWidthRight = 0.25f;
@@ -943,10 +943,10 @@ namespace ParameterTool
 
             Von = new PdfPCell(new Phrase("Von", Head_Font));
             Von.FixedHeight = row_height;
-            Von.HorizontalAlignment = 1;
+            Von.HorizontalAlignment = Element.ALIGN_CENTER;
             Von.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Von.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Von.Border = 15;
+            Von.Border = Rectangle.BOX;
             Von.BorderWidthLeft = 0.25f;
             Von.BorderWidthTop = 1.5f;
             Von.BorderWidthRight = 0.25f;
@@ -958,10 +958,10 @@ namespace ParameterTool
 
             Bis = new PdfPCell(new Phrase("Bis", Head_Font));
             Bis.FixedHeight = row_height;
-            Bis.HorizontalAlignment = 1;
+            Bis.HorizontalAlignment = Element.ALIGN_CENTER;
             Bis.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Bis.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Bis.Border = 15;
+            Bis.Border = Rectangle.BOX;
             Bis.BorderWidthLeft = 0.25f;
             Bis.BorderWidthTop = 1.5f;
             Bis.BorderWidthRight = 0.25f;
@@ -973,10 +973,10 @@ namespace ParameterTool
 
             Von = new PdfPCell(new Phrase("Von", Head_Font));
             Von.FixedHeight = row_height;
-            Von.HorizontalAlignment = 1;
+            Von.HorizontalAlignment = Element.ALIGN_CENTER;
             Von.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Von.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Von.Border = 15;
+            Von.Border = Rectangle.BOX;
             Von.BorderWidthLeft = 0.25f;
             Von.BorderWidthTop = 1.5f;
             Von.BorderWidthRight = 0.25f;
@@ -988,10 +988,10 @@ namespace ParameterTool
 
             PdfPCell Bis2 = new PdfPCell(new Phrase("Bis", Head_Font));
             Bis2.FixedHeight = row_height;
-            Bis2.HorizontalAlignment = 1;
+            Bis2.HorizontalAlignment = Element.ALIGN_CENTER;
             Bis2.BackgroundColor = new iTextSharp.text.Color(30, 144, 255);
             Bis2.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-            Bis2.Border = 15;
+            Bis2.Border = Rectangle.BOX;
             Bis2.BorderWidthLeft = 0.25f;
             Bis2.BorderWidthTop = 1.5f;
             Bis2.BorderWidthRight = 1.5f;
@@ -1019,10 +1019,10 @@ namespace ParameterTool
             {
                 PdfPCell Wochentag = new PdfPCell(new Phrase(list[j], Normal_Font_time));
                 Wochentag.FixedHeight = row_height_time;
-                Wochentag.HorizontalAlignment = 0;
+                Wochentag.HorizontalAlignment = Element.ALIGN_LEFT;
                 Wochentag.BackgroundColor = iTextSharp.text.Color.WHITE;
                 Wochentag.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-                Wochentag.Border = 15;
+                Wochentag.Border = Rectangle.BOX;
                 Wochentag.PaddingLeft = cell_padding_time;
                 Wochentag.PaddingBottom = cell_padding_time;
                 Wochentag.PaddingTop = cell_padding_time;
@@ -1049,10 +1049,10 @@ namespace ParameterTool
                     // Reads the raw Werte text with no time formatting.
                     PdfPCell Zeit = new PdfPCell(new Phrase(_DPKT.Rows[start]["Werte"].ToString(), Normal_Font_time));
                     Zeit.FixedHeight = row_height_time;
-                    Zeit.HorizontalAlignment = 1;
+                    Zeit.HorizontalAlignment = Element.ALIGN_CENTER;
                     Zeit.BackgroundColor = iTextSharp.text.Color.WHITE;
                     Zeit.BorderColor = new iTextSharp.text.Color(192, 192, 192);
-                    Zeit.Border = 15;
+                    Zeit.Border = Rectangle.BOX;
                     Zeit.PaddingLeft = cell_padding_time;
                     Zeit.PaddingBottom = cell_padding_time;
                     Zeit.PaddingTop = cell_padding_time;
