@@ -18,29 +18,29 @@ namespace ParameterTool
         /// Values that mark "not set" are shown as blank. They are one below the type's maximum,
         /// e.g. 32766 for SHORT and 65534 for USHORT, or 126 or 254 for BYTE and CHAR.
         /// </summary>
-        bool CheckHide(double temp, string interpretation)
+        bool CheckHide(double raw_value, string interpretation)
         {
-            if ((interpretation == "SHORT") && (temp == 32766))
+            if ((interpretation == "SHORT") && (raw_value == 32766))
             {
                 return true;
             }
-            if ((interpretation == "BYTE") && ((temp == 126) || (temp == 254)))
+            if ((interpretation == "BYTE") && ((raw_value == 126) || (raw_value == 254)))
             {
                 return true;
             }
-            if ((interpretation == "CHAR") && ((temp == 126) || (temp == 254)))
+            if ((interpretation == "CHAR") && ((raw_value == 126) || (raw_value == 254)))
             {
                 return true;
             }
-            if ((interpretation == "LONG") && (temp == 2147483646))
+            if ((interpretation == "LONG") && (raw_value == 2147483646))
             {
                 return true;
             }
-            if ((interpretation == "ULONG") && (temp == 4294967294))
+            if ((interpretation == "ULONG") && (raw_value == 4294967294))
             {
                 return true;
             }
-            if ((interpretation == "USHORT") && (temp == 65534))
+            if ((interpretation == "USHORT") && (raw_value == 65534))
             {
                 return true;
             }

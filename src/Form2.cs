@@ -623,14 +623,14 @@ namespace ParameterTool
 
                     // comboBox_dict maps a table name to, per parameter ID, the choices for that
                     // ID. IDs found there are shown as drop-downs, and all others as text.
-                    if (comboBox_dict.TryGetValue(table, out var value))
+                    if (comboBox_dict.TryGetValue(table, out var combos))
                     {
                         foreach (DataRow row in dts_views.Tables[table].Rows)
                         {
                             DataGridViewRow dgv_row = new DataGridViewRow();
                             dgv_row.Height = 25;
 
-                            if (value.TryGetValue(row.Field<int>("ID"), out var df))
+                            if (combos.TryGetValue(row.Field<int>("ID"), out var choices))
                             {
                                 DataGridViewTextBoxCell ID = new DataGridViewTextBoxCell();
                                 ID.Value = row.Field<int>("ID");
@@ -646,10 +646,10 @@ namespace ParameterTool
                                 // choices exist, so the combo is never given an empty value.
                                 if (row.Field<string>("Werte") == "")
                                 {
-                                    DataGridViewTextBoxCell Comment = new DataGridViewTextBoxCell();
-                                    Comment.Value = "";
-                                    dgv_row.Cells.Add(Comment);
-                                    Comment.ReadOnly = true;
+                                    DataGridViewTextBoxCell Value_v = new DataGridViewTextBoxCell();
+                                    Value_v.Value = "";
+                                    dgv_row.Cells.Add(Value_v);
+                                    Value_v.ReadOnly = true;
 
                                     DataGridViewTextBoxCell Unit_v = new DataGridViewTextBoxCell();
                                     Unit_v.Value = row.Field<string>("Einheit");
@@ -664,7 +664,7 @@ namespace ParameterTool
                                     DataGridViewComboBoxCell Combo = new DataGridViewComboBoxCell();
                                     Combo.Style.Font = new Font("Arial", 9.25f);
                                     Combo.DropDownWidth = 180;
-                                    Combo.DataSource = new BindingSource(df, null);
+                                    Combo.DataSource = new BindingSource(choices, null);
                                     Combo.ValueMember = "Key";
                                     Combo.DisplayMember = "Value";
                                     Combo.Value = row.Field<string>("Werte");
@@ -692,7 +692,7 @@ namespace ParameterTool
                                 Name.ReadOnly = true;
 
 
-                                DataGridViewTextBoxCell Comment = new DataGridViewTextBoxCell();
+                                DataGridViewTextBoxCell Value_v = new DataGridViewTextBoxCell();
 
                                 // A BindingSource built on a string keeps that string as its
                                 // DataSource. The comparison below therefore tests the raw "Werte"
@@ -701,9 +701,9 @@ namespace ParameterTool
 
                                 if (bs.DataSource.ToString() == "")
                                 {
-                                    Comment.Value = "";
-                                    dgv_row.Cells.Add(Comment);
-                                    Comment.ReadOnly = true;
+                                    Value_v.Value = "";
+                                    dgv_row.Cells.Add(Value_v);
+                                    Value_v.ReadOnly = true;
 
                                     DataGridViewTextBoxCell Unit_v = new DataGridViewTextBoxCell();
                                     Unit_v.Value = row.Field<string>("Einheit");
@@ -715,8 +715,8 @@ namespace ParameterTool
                                 {
                                     // A non-empty value stays editable. ID, name, unit and empty
                                     // values are read-only.
-                                    Comment.Value = bs.DataSource;
-                                    dgv_row.Cells.Add(Comment);
+                                    Value_v.Value = bs.DataSource;
+                                    dgv_row.Cells.Add(Value_v);
 
                                     DataGridViewTextBoxCell Unit_v = new DataGridViewTextBoxCell();
                                     Unit_v.Value = row.Field<string>("Einheit");
@@ -747,14 +747,14 @@ namespace ParameterTool
                             dgv_row.Cells.Add(Name);
 
 
-                            DataGridViewTextBoxCell Comment = new DataGridViewTextBoxCell();
+                            DataGridViewTextBoxCell Value_v = new DataGridViewTextBoxCell();
 
                             BindingSource bs = new BindingSource(row.Field<string>("Werte"), null);
 
                             if (bs.DataSource.ToString() == "")
                             {
-                                Comment.Value = "";
-                                dgv_row.Cells.Add(Comment);
+                                Value_v.Value = "";
+                                dgv_row.Cells.Add(Value_v);
 
                                 DataGridViewTextBoxCell Unit_v = new DataGridViewTextBoxCell();
                                 Unit_v.Value = row.Field<string>("Einheit");
@@ -762,8 +762,8 @@ namespace ParameterTool
                             }
                             else
                             {
-                                Comment.Value = bs.DataSource;
-                                dgv_row.Cells.Add(Comment);
+                                Value_v.Value = bs.DataSource;
+                                dgv_row.Cells.Add(Value_v);
 
                                 DataGridViewTextBoxCell Unit_v = new DataGridViewTextBoxCell();
                                 Unit_v.Value = row.Field<string>("Einheit");

@@ -226,11 +226,11 @@ namespace ParameterTool
         /// For the network link. _db and _com_port stay unset, so only the Client/TCP methods and
         /// the offline loaders use what this constructor sets.
         /// </summary>
-        public Load(ref TcpComm server, string slave_id, ref StringWrapper serial_number,
+        public Load(ref TcpComm client, string slave_id, ref StringWrapper serial_number,
             DataSet dts_views, ref Dictionary<string, State> states_dict,
             ref Dictionary<string, Dictionary<int, Dictionary<string, string>>> comboBox_dict, ref BoolWrapper is_MR08)
         {
-            _client = server;
+            _client = client;
             _slave_id = slave_id;
             _serial_number = serial_number;
             _dts_views = dts_views;
